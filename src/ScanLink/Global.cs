@@ -200,7 +200,7 @@ namespace ScanLink
         {
             RegistryKey rkApp;
 
-            rkApp = Registry.LocalMachine.CreateSubKey(@"\Software\UPS\ZalreLia");
+            rkApp = Registry.LocalMachine.CreateSubKey(@"Software\UPS\ZalreLia");
 
             string location = (string)rkApp.GetValue("Location", String.Empty);
             if (location != MyAppSettings.Default.Location)
@@ -237,7 +237,7 @@ namespace ScanLink
         {
             RegistryKey rkApp;
 
-            rkApp = Registry.LocalMachine.CreateSubKey(@"\Software\UPS\ZalreLia");
+            rkApp = Registry.LocalMachine.CreateSubKey(@"Software\UPS\ZalreLia");
 
             string retVal = (string)rkApp.GetValue(paramName, String.Empty);
 
@@ -254,6 +254,14 @@ namespace ScanLink
                 return GetRegistryParameter("DMTAppKey");
             }
         } // DMTAppKey
+
+        public static string OBRAZOAppKey
+        {
+            get
+            {
+                return MyAppSettings.Default.OBRAZOAppKey;
+            }
+        } // OBRAZOAppKey
 
         /// <summary>
         /// Appends to StatusCodes, which must already be created, so a second call adds duplicate

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using NorleRio;
-using Symbol.Generic;
 using Symbol.Barcode;
 
 namespace ScanLink

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
 using DR = System.Data.SqlServerCe.SqlCeDataReader;
-using MC70.Editors;
 using Microsoft.Win32;
 using NorleRio;
 using System.Runtime.InteropServices;

@@ -4,11 +4,8 @@ using System.Windows.Forms;
 using System.Data.SqlServerCe;
 using System.Web.Services;
 using System.Web.Services.Protocols;
-using OpenNETCF.IO.Serial;
-using OpenNETCF.Net.NetworkInformation;
 using OpenNETCF.Net;
 using System.Xml.Serialization;
-using OpenNETCF.ToolHelp;
 using System.Reflection; 
 
 namespace ScanLink

@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlServerCe;
 using System.Drawing;
 using System.Windows.Forms;
-using OpenNETCF.IO.Serial;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using System.Web;
@@ -95,7 +94,7 @@ namespace ScanLink
             // Upper-casing first means the checksum, the database match and the recent list all
             // see the same form as scanned input.
             txtTrackNo.Text = txtTrackNo.Text.ToUpper();
-            if (Global.DALSALORCheckSum(txtTrackNo.Text))
+            if (Global.UPSCheckSum(txtTrackNo.Text))
             {
                 if (RemPkg(scanType, txtTrackNo.Text))
                 {

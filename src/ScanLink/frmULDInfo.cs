@@ -339,7 +339,7 @@ namespace ScanLink
 			}
             else if (((txtSeal.Text.Length != 11 || txtSeal.Text[0] != 'B') &&
                 (txtSeal.Text.Length != 12 || txtSeal.Text.Substring(0,2) != "SC")) ||
-				!Global.DALSALORCheckSum(txtSeal.Text))
+				!Global.UPSCheckSum(txtSeal.Text))
 			{
                 Global.PlayAlarm();
                 MessageBox.Show(Properties.Resources.msgSealError, Properties.Resources.msgInvalidEntry, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlServerCe;
 using System.Xml.Serialization;
-using MyCultureInfo;
 
 namespace ScanLink
 {
