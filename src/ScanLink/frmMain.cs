@@ -186,6 +186,7 @@ namespace ScanLink
                 }
 
                 Global.webService = new ScanLink.myService();
+                System.Net.ServicePointManager.CertificatePolicy = new TrustAllCertificatePolicy();
                 try
                 {
                     Global.webService.SetupConnectionManager();
