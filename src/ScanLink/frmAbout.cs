@@ -68,7 +68,48 @@ namespace ScanLink
 		
 		private void btnCheckUpdate_Click(object sender, System.EventArgs e)
 		{
-
+			ScanLink.WebReference.GetScannerUpdateResponse reply = null;
+			Cursor.Current = Cursors.WaitCursor;
+			// Up to three attempts; only a missing reply is retried. The service sits at its relative
+			// path on the configured server.
+			for(int retry = 0; retry < Global.Const.MAX_RETRIES; retry++)
+			{
+				try
+				{
+					ScanLink.WebReference.IntlScanningService service = frmEOODate.NewIntlService();
+					ScanLink.WebReference.GetScannerUpdateRequest request = new ScanLink.WebReference.GetScannerUpdateRequest();
+					request.authToken = frmEOODate.NewAuthToken();
+					Global.webService.RaiseGPRSConnection();
+					reply = service.GetScannerUpdate(request);
+				}
+				catch {}
+				if(reply != null)
+					break;
+			}
+			Cursor.Current = Cursors.Default;
+			if(reply == null)
+			{
+				System.Windows.Forms.MessageBox.Show(Properties.Resources.msgFailedWebServiceCall, Properties.Resources.msgConnectionFailure);
+				return;
+			}
+			if(reply.reply == null || !reply.reply.success)
+			{
+				System.Windows.Forms.MessageBox.Show(Properties.Resources.msgErrorReply + (reply.reply == null ? "" : reply.reply.msgName));
+				return;
+			}
+			// The rule: an update is newer when the reply carries a version (a whole release number)
+			// above the program's own, the Major part of its assembly version (frmEOODate.AppVersion),
+			// and an image. So with 1.0.0.0 running, version 2 is saved and version 1 is not.
+			if(reply.versionSpecified && reply.version > frmEOODate.AppVersion() && reply.update != null && reply.update.Length > 0)
+			{
+				string path = System.IO.Path.Combine(NorleRio.FileUtil.ApplicationPath(), "update.cab");
+				System.IO.File.WriteAllBytes(path, reply.update);
+				System.Windows.Forms.MessageBox.Show("Version " + reply.version + " was saved to " + path + ". Install it to update.", "Update");
+			}
+			else
+			{
+				System.Windows.Forms.MessageBox.Show("Version " + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString() + " is up to date.", "Update");
+			}
 		}
 
 		private void btnTest_Click(object sender, System.EventArgs e)
