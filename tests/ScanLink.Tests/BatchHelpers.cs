@@ -1,14 +1,14 @@
 using System;
 using System.ComponentModel;
-using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 
 namespace ScanLink.Tests
 {
     /// <summary>
     /// Batch mode on a sort of its own (type ZB, today), set as frmSync's Next and frmSort's Select
-    /// set it. Dispose puts the mode, the sort key and the pending flags back and removes the rows
-    /// this sort left: ZB rows, pkgs of ZB containers, statuses of the tracking numbers below.
+    /// set it, with Screens working the screens and message boxes opened meanwhile. Dispose puts
+    /// the mode, the sort key and the pending flags back and removes the rows this sort left: ZB
+    /// rows, pkgs of ZB containers, statuses of the tracking numbers below.
     /// </summary>
     internal sealed class BatchSort : IDisposable
     {
@@ -23,13 +23,13 @@ namespace ScanLink.Tests
         private readonly string sortType = Global.SortKey.SortType;
         private readonly bool pendingUlds = Global.PendingUlds;
         private readonly bool pendingPkgs = Global.PendingPkgs;
+        public readonly Screens Screens = new Screens();
 
         public BatchSort()
         {
             Global.BatchMode = true;
             Global.SortKey.SortDate = DateTime.Today;
             Global.SortKey.SortType = Type;
-            Modal.StartGuard();
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace ScanLink.Tests
 
         public void Dispose()
         {
-            Modal.StopGuard();
+            Screens.Dispose();
             SqlStmt rs = new SqlStmt();
             foreach (string table in new string[] { "mvmt", "uld", "ipkgs", "wpkgs", "epkgs" })
                 rs.ExecuteNonQuery("DELETE FROM " + table + " WHERE sorttype='" + Type + "'");
@@ -100,91 +100,6 @@ namespace ScanLink.Tests
             Global.SortKey.SortType = sortType;
             Global.PendingUlds = pendingUlds;
             Global.PendingPkgs = pendingPkgs;
-        }
-    }
-
-    /// <summary>
-    /// Works the modal screens a handler opens: a timer made on the test thread ticks inside the
-    /// screen's own modal loop, finds the screen and runs the steps there; the steps end by
-    /// closing it, as its Exit or OK does. A failure in the steps closes the screen and is thrown
-    /// again by Done. While a batch sort is on, a guard closes any message box nobody answers
-    /// (it would wait for ever) and Done reports it.
-    /// </summary>
-    internal static class Modal
-    {
-        private static ExceptionDispatchInfo failure;
-        private static int answers;
-        private static Timer guard;
-
-        public static void When<T>(Action<T> steps) where T : Form
-        {
-            Every(delegate (Form f) { return f is T; }, delegate (Form f) { steps((T)f); }, false);
-        }
-
-        /// <summary>
-        /// Answers the next message box with the given button.
-        /// </summary>
-        public static void Answer(DialogResult answer)
-        {
-            answers++;
-            Every(IsMessageBox, delegate (Form f) { answers--; f.DialogResult = answer; }, false);
-        }
-
-        public static void Done()
-        {
-            ExceptionDispatchInfo f = failure;
-            failure = null;
-            if (f != null)
-                f.Throw();
-        }
-
-        public static void StartGuard()
-        {
-            failure = null;
-            guard = Every(delegate (Form f) { return answers == 0 && IsMessageBox(f); },
-                delegate (Form f) { throw new InvalidOperationException("Unanswered message box: " + Ui.Get<string>(f, "msgbox_text")); }, true);
-        }
-
-        public static void StopGuard()
-        {
-            guard.Dispose();
-            answers = 0;
-        }
-
-        private static bool IsMessageBox(Form f)
-        {
-            return f.GetType().Name == "MessageBoxForm";
-        }
-
-        private static Timer Every(Predicate<Form> match, Action<Form> steps, bool keep)
-        {
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                Form[] open = new Form[Application.OpenForms.Count];
-                ((System.Collections.ICollection)Application.OpenForms).CopyTo(open, 0);
-                foreach (Form form in open)
-                {
-                    if (!form.Visible || !match(form))
-                        continue;
-                    if (!keep)
-                        timer.Dispose();
-                    try
-                    {
-                        steps(form);
-                    }
-                    catch (Exception ex)
-                    {
-                        if (failure == null)
-                            failure = ExceptionDispatchInfo.Capture(ex);
-                        form.DialogResult = DialogResult.Cancel;
-                    }
-                    return;
-                }
-            };
-            timer.Start();
-            return timer;
         }
     }
 

@@ -27,12 +27,12 @@ namespace ScanLink.Tests
                 Ui.Get<TextBox>(info, "txtLoad").Text = "zbload";
                 Ui.Get<TextBox>(info, "txtSeal").Text = Seal;
                 Ui.Get<TextBox>(info, "txtULD").Text = "ZBULD01";
-                Modal.When<frmScanULD>(delegate (frmScanULD scan)
+                sort.Screens.On<frmScanULD>(delegate (frmScanULD scan)
                 {
                     foreach (string track in new string[] { BatchSort.Track1, BatchSort.Track2, BatchSort.Track3 })
                         Forms.Enter(scan, "txtTrackNo", "btnAdd_Click", track);
                     counts[0] = Forms.Count(scan);
-                    Modal.When<frmRemove>(delegate (frmRemove remove)
+                    sort.Screens.On<frmRemove>(delegate (frmRemove remove)
                     {
                         Forms.Enter(remove, "txtScan", "btnRemove_Click", BatchSort.Track2);
                         counts[1] = Forms.Count(remove);
@@ -40,19 +40,19 @@ namespace ScanLink.Tests
                     });
                     Ui.Call(scan, "btnRemovePkg_Click", null, EventArgs.Empty);
                     counts[2] = Forms.Count(scan);
-                    Modal.When<frmCloseULD>(delegate (frmCloseULD close)
+                    sort.Screens.On<frmCloseULD>(delegate (frmCloseULD close)
                     {
                         Ui.Get<TextBox>(close, "txtPerFull").Text = "80";
-                        Modal.Answer(DialogResult.Yes);
                         Ui.Call(close, "btnConfirm_Click", null, EventArgs.Empty);
                     });
                     Ui.Call(scan, "btnClose_Click", null, EventArgs.Empty);
                 });
                 Ui.Call(info, "btnDone_Click", null, EventArgs.Empty);
-                Modal.Done();
+                sort.Screens.Done();
                 Forms.Close(info);
 
                 Assert.Equal(new string[] { "3", "2", "2" }, counts);
+                Assert.Equal(new string[] { "Confirm: Close this ULD?" }, sort.Screens.Said);
                 Assert.Equal(1, Ui.Rows("SELECT * FROM uld WHERE sorttype='ZB'"));
                 Assert.Equal(1, Ui.Rows("SELECT * FROM uld WHERE uldnum='ZBULD01' AND sealnum='" + Seal + "' AND mvmtnum='ZBMV1' AND loadname='ZBLOAD' AND srv=0 AND closeuld=1 AND prcFull=80"));
                 Assert.Equal(3, Ui.Rows("SELECT * FROM pkgs WHERE uldnum='ZBULD01' AND sealnum='" + Seal + "' AND addp=1 AND remp=0"));
@@ -74,14 +74,15 @@ namespace ScanLink.Tests
                 Forms.Enter(inbound, "txtTrackNo", "btnSubmit_Click", BatchSort.Track2);
                 Forms.Enter(inbound, "txtTrackNo", "btnSubmit_Click", BatchSort.Track1);
                 Assert.Equal("2", Forms.Count(inbound));
-                Modal.When<frmInbRemove>(delegate (frmInbRemove remove)
+                sort.Screens.On<frmInbRemove>(delegate (frmInbRemove remove)
                 {
                     Forms.Enter(remove, "txtTrackNo", "btnRemove_Click", BatchSort.Track2);
                     remove.Close();
                 });
                 Ui.Call(inbound, "btnRemove_Click", null, EventArgs.Empty);
-                Modal.Done();
+                sort.Screens.Done();
 
+                Assert.Empty(sort.Screens.Said);
                 Assert.Equal("1", Forms.Count(inbound));
                 Forms.Close(inbound);
                 Assert.Equal(1, Ui.Rows("SELECT * FROM ipkgs WHERE sorttype='ZB'"));
@@ -92,7 +93,7 @@ namespace ScanLink.Tests
         [Fact]
         public void WarehouseTakesALocationScansAndRemoves()
         {
-            using (new BatchSort())
+            using (BatchSort sort = new BatchSort())
             {
                 frmWHS whs = new frmWHS();
                 Ui.Call(whs, "frmWHS_Load", null, EventArgs.Empty);
@@ -100,14 +101,15 @@ namespace ScanLink.Tests
                 Forms.Enter(whs, "txtTrackNo", "btnAdd_Click", BatchSort.Track1);
                 Forms.Enter(whs, "txtTrackNo", "btnAdd_Click", BatchSort.Track2);
                 Assert.Equal("2", Forms.Count(whs));
-                Modal.When<frmWHSRemove>(delegate (frmWHSRemove remove)
+                sort.Screens.On<frmWHSRemove>(delegate (frmWHSRemove remove)
                 {
                     Forms.Enter(remove, "txtTrackNo", "btnRemove_Click", BatchSort.Track1);
                     remove.Close();
                 });
                 Ui.Call(whs, "btnRemove_Click", null, EventArgs.Empty);
-                Modal.Done();
+                sort.Screens.Done();
 
+                Assert.Empty(sort.Screens.Said);
                 Assert.Equal("1", Forms.Count(whs));
                 Forms.Close(whs);
                 Assert.Equal(1, Ui.Rows("SELECT * FROM wpkgs WHERE sorttype='ZB'"));
@@ -118,7 +120,7 @@ namespace ScanLink.Tests
         [Fact]
         public void ExceptionTakesAReasonFromTheELinesScansAndRemoves()
         {
-            using (new BatchSort())
+            using (BatchSort sort = new BatchSort())
             {
                 frmException exception = new frmException();
                 Ui.Call(exception, "frmException_Load", null, EventArgs.Empty);
@@ -127,15 +129,16 @@ namespace ScanLink.Tests
                 reasons.SelectedIndex = 1;
                 Forms.Enter(exception, "txtTrackNo", "btnAdd_Click", BatchSort.Track1);
                 Forms.Enter(exception, "txtTrackNo", "btnAdd_Click", BatchSort.Track2);
-                Modal.When<frmExcRemove>(delegate (frmExcRemove remove)
+                sort.Screens.On<frmExcRemove>(delegate (frmExcRemove remove)
                 {
                     Forms.Enter(remove, "txtTrackNo", "btnRemove_Click", BatchSort.Track1);
                     remove.Close();
                 });
                 Ui.Call(exception, "btnRemove_Click", null, EventArgs.Empty);
-                Modal.Done();
+                sort.Screens.Done();
                 Forms.Close(exception);
 
+                Assert.Empty(sort.Screens.Said);
                 Assert.Equal(1, Ui.Rows("SELECT * FROM epkgs WHERE sorttype='ZB'"));
                 Assert.Equal(1, Ui.Rows("SELECT * FROM epkgs WHERE sorttype='ZB' AND exceptcode='02' AND tracknum='" + BatchSort.Track2 + "'"));
             }

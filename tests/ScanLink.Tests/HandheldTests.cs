@@ -117,27 +117,14 @@ namespace ScanLink.Tests
         {
             using (NlsKeys keys = new NlsKeys())
             using (frmAbout about = new frmAbout())
+            using (Screens screens = new Screens())
             {
                 about.Show();
                 Pump.Until(delegate { return false; }, 300);
-                string shown = null;
-                using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer())
-                {
-                    answer.Interval = 100;
-                    answer.Tick += delegate
-                    {
-                        Form box = Pump.Open("MessageBoxForm");
-                        if (box != null)
-                        {
-                            shown = Ui.Get<string>(box, "msgbox_text");
-                            box.DialogResult = DialogResult.OK;
-                        }
-                    };
-                    answer.Start();
-                    Ui.Get<Button>(about, "button1").PerformClick();
-                }
+                Ui.Get<Button>(about, "button1").PerformClick();
+                screens.Done();
                 about.Close();
-                Assert.Equal("lcid 3084", shown);
+                Assert.Equal(new string[] { ": lcid 3084" }, screens.Said);
                 Assert.Equal(3084u, keys.Read("nls", "DefaultLCID"));
                 Assert.Equal(850u, keys.Read("nls", "DefaultACP"));
                 Assert.Equal(3084u, keys.Read(@"nls\overrides", "LCID"));
@@ -157,32 +144,20 @@ namespace ScanLink.Tests
         }
 
         /// <summary>
-        /// frmScanULD shown in batch mode on a container of its own (HH…), as frmULDInfo opens it.
-        /// Dispose closes it (its Closing shuts the reader down), removes the container's rows and
-        /// puts the batch flags back.
+        /// frmScanULD shown on a container of a batch sort of its own, as frmULDInfo opens it.
+        /// Dispose closes it (its Closing shuts the reader down), then ends the sort, which removes
+        /// the container's rows and puts the batch flags back.
         /// </summary>
         private sealed class ScanScreen : IDisposable
         {
-            private const string UldNumber = "HHULD01";
+            private const string UldNumber = "ZBHH01";
             private const string Seal = "SC1234567895";
-            private readonly bool batchMode = Global.BatchMode;
-            private readonly bool pendingPkgs = Global.PendingPkgs;
-            public readonly frmScanULD Form;
+            private readonly BatchSort sort = new BatchSort();
+            public readonly frmScanULD Form = new frmScanULD();
 
             public ScanScreen()
             {
-                Global.BatchMode = true;
-                Form = new frmScanULD();
-                Form.uld = new WebReference.XmlUld();
-                Form.uld.uldNumber = UldNumber;
-                Form.uld.sealNumber = Seal;
-                Form.uld.mvmtNum = "HHMV1";
-                Form.uld.loadChartId = "HHLOAD";
-                Form.uld.sortType = "HH";
-                Form.uld.sortDate = new WebReference.XmlDate();
-                Form.uld.sortDate.year = DateTime.Today.Year;
-                Form.uld.sortDate.month = DateTime.Today.Month;
-                Form.uld.sortDate.day = DateTime.Today.Day;
+                Form.uld = sort.Uld(UldNumber, Seal);
                 Form.Show();
                 // Lets the window map before anything is sent to it.
                 Pump.Until(delegate { return false; }, 500);
@@ -223,9 +198,7 @@ namespace ScanLink.Tests
             {
                 Form.Close();
                 Form.Dispose();
-                new SqlStmt().ExecuteNonQuery("DELETE FROM pkgs WHERE uldnum LIKE 'HH%'");
-                Global.BatchMode = batchMode;
-                Global.PendingPkgs = pendingPkgs;
+                sort.Dispose();
             }
         }
 

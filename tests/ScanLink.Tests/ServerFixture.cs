@@ -24,15 +24,24 @@ namespace ScanLink.Tests
             Thread server = new Thread(delegate () { main.Invoke(null, new object[] { new string[] { port.ToString() } }); });
             server.IsBackground = true;
             server.Start();
+            string url = "http://127.0.0.1:" + port + "/tsl/";
+            // Ready once it answers a whole HTTP exchange (any status), on a connection not kept.
             for (int i = 0; i < 100; i++)
             {
+                HttpWebRequest probe = (HttpWebRequest)WebRequest.Create(url);
+                probe.KeepAlive = false;
                 try
                 {
-                    new TcpClient("127.0.0.1", port).Close();
-                    return "http://127.0.0.1:" + port + "/tsl/";
+                    probe.GetResponse().Close();
+                    return url;
                 }
-                catch (SocketException)
+                catch (WebException ex)
                 {
+                    if (ex.Response != null)
+                    {
+                        ex.Response.Close();
+                        return url;
+                    }
                     Thread.Sleep(50);
                 }
             }
