@@ -67,6 +67,22 @@ namespace ScanLink.Tests
             return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
         }
 
+        /// <summary>
+        /// Runs the test thread's messages until done is true or ms have passed; says which.
+        /// </summary>
+        public static bool Until(Func<bool> done, int ms)
+        {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                if (clock.ElapsedMilliseconds > ms)
+                    return false;
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            return true;
+        }
+
         public static int Rows(string sql)
         {
             SqlStmt rs = new SqlStmt();

@@ -47,7 +47,7 @@ namespace ScanLink.Tests
                     // One key at a time, as a hand types: the replay of a letter has to arrive
                     // before the next key is pressed.
                     XInput.Key(typed[i]);
-                    Assert.True(Pump.Until(delegate { return box.Text.Length == i + 1; }, 3000), "after '" + typed[i] + "': " + box.Text);
+                    Assert.True(Ui.Until(delegate { return box.Text.Length == i + 1; }, 3000), "after '" + typed[i] + "': " + box.Text);
                 }
                 Assert.Equal(Track, box.Text);
             }
@@ -59,7 +59,7 @@ namespace ScanLink.Tests
             using (ScanScreen screen = new ScanScreen())
             {
                 File.AppendAllText(Symbol.Barcode.Reader.ScannerFile(), Track + "\n");
-                Assert.True(Pump.Until(delegate { return screen.Scans.Items.Count == 1; }, 5000), "no scan arrived");
+                Assert.True(Ui.Until(delegate { return screen.Scans.Items.Count == 1; }, 5000), "no scan arrived");
                 Assert.Equal(Track, screen.Scans.Items[0]);
                 Assert.Equal("", screen.Box.Text);
                 Assert.Equal(1, screen.Rows(Track));
@@ -104,7 +104,7 @@ namespace ScanLink.Tests
                     };
                     keys.Start();
                     XInput.Click(screen.Box, 2);
-                    Assert.True(Pump.Until(delegate { return screen.Scans.Items.Count == 1; }, 15000), "not submitted, step " + step);
+                    Assert.True(Ui.Until(delegate { return screen.Scans.Items.Count == 1; }, 15000), "not submitted, step " + step);
                 }
                 Assert.Equal(Track.Substring(0, Track.Length - 1), seen);
                 Assert.Equal(Track, screen.Scans.Items[0]);
@@ -120,7 +120,7 @@ namespace ScanLink.Tests
             using (Screens screens = new Screens())
             {
                 about.Show();
-                Pump.Until(delegate { return false; }, 300);
+                Ui.Until(delegate { return false; }, 300);
                 Ui.Get<Button>(about, "button1").PerformClick();
                 screens.Done();
                 about.Close();
@@ -160,7 +160,7 @@ namespace ScanLink.Tests
                 Form.uld = sort.Uld(UldNumber, Seal);
                 Form.Show();
                 // Lets the window map before anything is sent to it.
-                Pump.Until(delegate { return false; }, 500);
+                Ui.Until(delegate { return false; }, 500);
             }
 
             public MyTextBox Box
@@ -182,11 +182,11 @@ namespace ScanLink.Tests
                 for (int attempt = 0; attempt < 3 && !box.Focused; attempt++)
                 {
                     XInput.Click(box, 1);
-                    Pump.Until(delegate { return box.Focused; }, 1000);
+                    Ui.Until(delegate { return box.Focused; }, 1000);
                 }
                 Assert.True(box.Focused, "the tracking box has no focus");
                 // A second click closer than the double-click time would open the keyboard.
-                Pump.Until(delegate { return false; }, 600);
+                Ui.Until(delegate { return false; }, 600);
             }
 
             public int Rows(string track)
@@ -250,22 +250,6 @@ namespace ScanLink.Tests
 
         private static class Pump
         {
-            /// <summary>
-            /// Runs the test thread's messages until done is true or ms have passed; says which.
-            /// </summary>
-            public static bool Until(Func<bool> done, int ms)
-            {
-                Stopwatch clock = Stopwatch.StartNew();
-                while (!done())
-                {
-                    if (clock.ElapsedMilliseconds > ms)
-                        return false;
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-                return true;
-            }
-
             /// <summary>
             /// The visible open form whose type is named name, or null.
             /// </summary>

@@ -465,14 +465,8 @@ namespace ScanLink.Tests
 
         private static void Wait(Func<bool> done)
         {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!done())
-            {
-                if (DateTime.Now > end)
-                    throw new TimeoutException("Waited in vain");
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
+            if (!Ui.Until(done, 20000))
+                throw new TimeoutException("Waited in vain");
         }
 
         private static T Ask<T>(T request) where T : XmlRequest
