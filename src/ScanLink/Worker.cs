@@ -68,13 +68,14 @@ namespace ScanLink
                         rec.Item = rdd[0];
                         rec.EventTime = new DateTime(Global.atoi(rdd[2].Substring(0, 4)), Global.atoi(rdd[2].Substring(4, 2)), Global.atoi(rdd[2].Substring(6, 2)), Global.atoi(rdd[2].Substring(8, 2)), Global.atoi(rdd[2].Substring(10, 2)), Global.atoi(rdd[2].Substring(12, 2)));
                         rec.offset = offset;
+                        // One batch holds at most 20 records for one seal. A record with a new
+                        // seal ends the batch before it is added, so the next pass starts with it.
+                        if (SealNum != "" && SealNum != rdd[1])
+                            break;
                         arrUld.Add(rec);
                         if (SealNum == "")
                             SealNum = rdd[1];
-                        // One batch holds at most 20 records for one seal. The first record with a
-                        // new seal is added before the break, so it goes out with the previous
-                        // seal's batch.
-                        if (SealNum != rdd[1] || arrUld.Count == 20)
+                        if (arrUld.Count == 20)
                             break;
                     }
                     fl.Close();
@@ -168,8 +169,8 @@ namespace ScanLink
             {
             }
 
-            // Records are deleted only on success. A reply with success false is not counted as a
-            // failure, so the same records are sent again on the next pass, with no wait.
+            // Records are deleted only on success. A reply with success false counts as a failure
+            // too, so the same records are sent again only after naptime.
             if (res != null)
             {
                 if (res.success)
@@ -186,6 +187,8 @@ namespace ScanLink
                     fl.Truncate();
                     fl.Close();
                 }
+                else
+                    fail = true;
             }
             else
             {

@@ -251,12 +251,14 @@ namespace ScanLink
                                         Global.atoi(values[2].Substring(12, 2)));
           // Keeps the line's position in the file so it can be deleted after a successful send.
           item.offset     = offset;
+          // A batch holds one seal and at most 20 lines. A line with a different seal ends the
+          // batch before it is added, so the next pass starts with it.
+          if (sealno != "" && sealno != values[1])
+            break;
           list.Add(item);
           if (sealno == "")
             sealno = values[1];
-          // A batch holds one seal and at most 20 lines. A line with a different seal has already
-          // been added when the loop stops, so it is sent under the first line's seal.
-          if (sealno != values[1] || size == 20)
+          if (size == 20)
             break;
         }
         fileUtil.Close();
@@ -283,8 +285,8 @@ namespace ScanLink
       {
         UpdateInfo("Sending Batch scans");
         msg        = "";
-        // Each scan phase overwrites error and PendingPkgs, so after this block they reflect only
-        // the last phase, the exception scans.
+        // Each scan phase overwrites error; PendingPkgs stays true once any phase has left scans
+        // unsent.
         error      = ! SendBatchPkgs(ref msg);
         Global.PendingPkgs = error;
         if (msg.Length > 0)
@@ -296,7 +298,7 @@ namespace ScanLink
         UpdateInfo("Sending Warehouse Scans");
         msg        = "";
         error      = ! SendWhsPkgs(ref msg);
-        Global.PendingPkgs = error;
+        Global.PendingPkgs |= error;
         if (msg.Length > 0)
         {
           UpdateInfo(msg);
@@ -306,7 +308,7 @@ namespace ScanLink
         UpdateInfo("Sending Inbound Scans");
         msg        = "";
         error      = ! SendInbPkgs(ref msg);
-        Global.PendingPkgs = error;
+        Global.PendingPkgs |= error;
         if (msg.Length > 0)
         {
           UpdateInfo(msg);
@@ -316,7 +318,7 @@ namespace ScanLink
         UpdateInfo("Sending Exception Scans");
         msg        = "";
         error      = ! SendExcPkgs(ref msg);
-        Global.PendingPkgs = error;
+        Global.PendingPkgs |= error;
         if (msg.Length > 0)
         {
           UpdateInfo(msg);
@@ -694,6 +696,7 @@ namespace ScanLink
     private bool SendBatchPkgs(ref string errMsg)
     {
       bool success        = false;
+      bool rejected       = false;
       ArrayList list      = new System.Collections.ArrayList();
       SqlStmt stmt3       = new SqlStmt();
       stmt3.Execute("SELECT * FROM pkgs");
@@ -815,6 +818,8 @@ namespace ScanLink
           item2.offset   = -1;
           list.Add(item2);
         }
+        else
+          rejected = true;
       }
       stmt3.Close();
       // Deletes each accepted row by seal, tracking number, direction and event time to the
@@ -829,7 +834,7 @@ namespace ScanLink
         }
       }
 
-      return ! success;
+      return ! (success || rejected);
     }
 
     /// <summary>
@@ -1089,10 +1094,11 @@ namespace ScanLink
             break;
           }
 
-          // After a server rejection the chunk is kept, and the outer loop still exits because the
-          // break above left the retry loop with success true.
+          // After a server rejection the chunk is kept and the upload stops.
           if (success== false)
             DeleteWPkgs(wList);
+          else
+            break;
         }
         else
           endSend       = true;
@@ -1228,6 +1234,8 @@ namespace ScanLink
           // is kept and ends the loop.
           if (success== false)
             DeleteIPkgs(pk5);
+          else
+            break;
         }
         else
           endSend         = true;
@@ -1360,6 +1368,8 @@ namespace ScanLink
 
           if (success== false)
             DeleteEPkgs(pk5);
+          else
+            break;
         }
         else
           endSend         = true;

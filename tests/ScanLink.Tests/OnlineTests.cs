@@ -228,6 +228,7 @@ namespace ScanLink.Tests
                 Press(sync, "frmSync_Load");
                 NorleRio.FileUtil queue = NorleRio.FileUtil.NewFileUtil("data.txt");
                 queue.Add(Track4 + "\t" + uld.sealNumber + "\t" + DateTime.Now.ToString("yyyyMMddHHmmss"));
+                queue.Add(Track2 + "\t" + "B1234567911" + "\t" + DateTime.Now.ToString("yyyyMMddHHmmss"));
                 queue.Close();
                 Ui.Get<CheckBox>(sync, "chkGetInbounds").Checked = true;
                 Press(sync, "btnSync_Click");
@@ -246,6 +247,7 @@ namespace ScanLink.Tests
                 Assert.Equal(5, Ui.Rows("SELECT * FROM mvmt"));
                 Assert.Equal(4, Ui.Rows("SELECT * FROM pkgstatus WHERE tracknum LIKE '1Z999AA1012345%'"));
                 Assert.Equal(2, Count("B1234567902").packageCount);
+                Assert.Equal(1, Count("B1234567911").packageCount);
                 Assert.Contains("is closed", Remove("B1234567902", Track1).msgName);
                 Assert.False(Global.PendingUlds || Global.PendingPkgs || Global.BatchMode);
                 Assert.NotSame(sender, Global.SendUld);
@@ -390,6 +392,67 @@ namespace ScanLink.Tests
         }
 
         [Fact]
+        public void QueuedScansGoOutUnderTheirOwnSealAndARefusedOneWaitsToBeSentAgain()
+        {
+            using (new Online())
+            {
+                try
+                {
+                    Open("B1234567895", "B1234567895", DateTime.Today);
+                    Open("SC1234567902", "AKE00004", DateTime.Today);
+                    Requeue(Track1 + "\tB1234567895", Track2 + "\tSC1234567902");
+                    Sent();
+                    int[] counts = { Count("B1234567895").packageCount, Count("SC1234567902").packageCount };
+                    CloseUldRequest close = Ask(new CloseUldRequest());
+                    close.sealNumber = "SC1234567902";
+                    close.pctFull = 90;
+                    Assert.True(Global.webService.CloseUld(close).success);
+                    Requeue(Track3 + "\tSC1234567902");
+                    object worker = Ui.Get<object>(Global.SendUld, "workerObject");
+                    Wait(delegate { return Ui.Get<string>(worker, "statusMessage").StartsWith("Retry in"); });
+
+                    Assert.Equal(new int[] { 1, 1 }, counts);
+                    Assert.Equal(1, Queued());
+                }
+                finally
+                {
+                    Requeue();
+                }
+            }
+        }
+
+        [Fact]
+        public void SyncKeepsRefusedScansAndStillCountsThemPending()
+        {
+            using (new Online())
+            using (Screens screens = new Screens())
+            using (new System.Threading.Timer(delegate { Global.webService.Url = StandIn.Down(); }, null, 20000, Timeout.Infinite))
+            {
+                Scan("wpkgs", "");
+                Scan("ipkgs", "");
+                Scan("epkgs", "");
+                frmSync sync = new frmSync();
+                Press(sync, "frmSync_Load");
+                Press(sync, "btnSync_Click");
+                string[] first = Ui.Get<ListBox>(sync, "lstInfo").Items.Cast<string>().ToArray();
+                new SqlStmt().ExecuteNonQuery("UPDATE epkgs SET tracknum='" + Track4 + "'");
+                Press(sync, "btnSync_Click");
+                string[] second = Ui.Get<ListBox>(sync, "lstInfo").Items.Cast<string>().ToArray();
+                bool pending = Global.PendingPkgs;
+                Press(sync, "btnExit_Click");
+                screens.Done();
+
+                Assert.Equal(3, first.Count(line => line == "Error! A scan has no item"));
+                Assert.Equal(2, second.Count(line => line == "Error! A scan has no item"));
+                Assert.True(pending);
+                Assert.Equal(new int[] { 1, 1, 0 }, new string[] { "wpkgs", "ipkgs", "epkgs" }.Select(t => Ui.Rows("SELECT * FROM " + t)));
+                Assert.Equal(new string[] { Properties.Resources.msgConfirm + ": " + Properties.Resources.msgExitNoSync }, screens.Said);
+            }
+            foreach (string table in new string[] { "wpkgs", "ipkgs" })
+                new SqlStmt().ExecuteNonQuery("DELETE FROM " + table);
+        }
+
+        [Fact]
         public void SyncStopsAfterAnOpeningThatGetsNoReply()
         {
             using (Online online = new Online())
@@ -453,6 +516,21 @@ namespace ScanLink.Tests
                 n++;
             fl.Close();
             return n;
+        }
+
+        /// <summary>
+        /// Stops the sender, leaves data.txt holding just these lines (item and seal, stamped now)
+        /// and starts a new sender, as the sync screen does.
+        /// </summary>
+        private static void Requeue(params string[] lines)
+        {
+            Global.SendUld.ShutDown();
+            File.Delete(Path.Combine(NorleRio.FileUtil.ApplicationPath(), "data.txt"));
+            NorleRio.FileUtil queue = NorleRio.FileUtil.NewFileUtil("data.txt");
+            foreach (string line in lines)
+                queue.Add(line + "\t" + DateTime.Now.ToString("yyyyMMddHHmmss"));
+            queue.Close();
+            Global.SendUld = new sendUld();
         }
 
         /// <summary>
