@@ -44,6 +44,7 @@ namespace ScanLink
             {
                 cbxType.Items.Add(s);
             }
+            btnSelect.Enabled = (cbxType.Items.Count > 0);
         }
 
         private void frmSort_Load(object sender, EventArgs e)

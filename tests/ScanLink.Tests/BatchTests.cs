@@ -145,6 +145,28 @@ namespace ScanLink.Tests
         }
 
         [Fact]
+        public void SortOffersSelectOnceTheDayChosenHasSortTypes()
+        {
+            using (BatchSort sort = new BatchSort())
+            {
+                string location = MyAppSettings.Default.Location;
+                MyAppSettings.Default.Location = "ZBDAY";
+                sort.AddLoad("ZBLOAD", "ZBMV1");
+                new SqlStmt().ExecuteNonQuery("UPDATE mvmt SET " + DateTime.Today.ToString("ddd", System.Globalization.CultureInfo.InvariantCulture).ToLower() + "=0 WHERE sorttype='ZB'");
+                frmSort frm = new frmSort();
+                Ui.Call(frm, "frmSort_Load", null, EventArgs.Empty);
+                bool today = Ui.Get<Button>(frm, "btnSelect").Enabled;
+                Ui.Get<ComboBox>(frm, "cbxDate").SelectedIndex = 2;
+                MyAppSettings.Default.Location = location;
+
+                Assert.False(today);
+                Assert.Equal(new object[] { BatchSort.Type }, Ui.Get<ComboBox>(frm, "cbxType").Items.Cast<object>());
+                Assert.True(Ui.Get<Button>(frm, "btnSelect").Enabled);
+                frm.Dispose();
+            }
+        }
+
+        [Fact]
         public void SaveUldAndCheckUldRefuseADuplicateUldOrSeal()
         {
             using (BatchSort sort = new BatchSort())
