@@ -173,6 +173,8 @@ namespace NorleRio
 			// Create the off screen drawing area
 			if ((this.Width > 0) && (this.Height > 0)) 
 			{
+				if (gxOff != null) gxOff.Dispose();
+				if (bmpOff != null) bmpOff.Dispose();
 				bmpOff = new Bitmap(this.Width, this.Height);
 				gxOff  = Graphics.FromImage(bmpOff);
 			}

@@ -369,6 +369,7 @@ namespace ScanLink
                 RegistryKey rkHardware;
                 rkHardware = Registry.LocalMachine.CreateSubKey(@"\Symbol\Hardware");
                 deviceID = (string)rkHardware.GetValue("SerialNo", String.Empty);
+                rkHardware.Close();
             } // try
             catch { } // try
 
@@ -934,6 +935,7 @@ namespace ScanLink
             rs.Execute("SELECT DISTINCT tracknum FROM pkgs WHERE uldnum='" + SqlEsc(uld) + "' AND sealnum='" + SqlEsc(seal) + "' AND remp=1 AND tracknum IN (SELECT DISTINCT tracknum FROM pkgs WHERE uldnum='" + SqlEsc(uld) + "' AND sealnum='" + SqlEsc(seal) + "' AND addp=1)");
             while (rs.Read())
                 nRemover++;
+            rs.Close();
 
             nRet = nCount - nRemover;
             if (nRet < 0)
@@ -955,6 +957,7 @@ namespace ScanLink
             {
                 nRet = rs.fetchInt("cnt");
             } // if
+            rs.Close();
 
             return nRet;
         } // GetCount

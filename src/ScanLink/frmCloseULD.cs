@@ -338,13 +338,14 @@ namespace ScanLink
                         req.key = Global.OBRAZOAppKey;
                         req.sealNumber = uld.sealNumber;
                         req.pctFull = pctFull;
+                        System.DateTime now = System.DateTime.Now;
                         req.eventTime = new WebReference.XmlDateTime();
-                        req.eventTime.year = System.DateTime.Now.Year;
-                        req.eventTime.month = System.DateTime.Now.Month;
-                        req.eventTime.day = System.DateTime.Now.Day;
-                        req.eventTime.hour = System.DateTime.Now.Hour;
-                        req.eventTime.minute = System.DateTime.Now.Minute;
-                        req.eventTime.second = System.DateTime.Now.Second;
+                        req.eventTime.year = now.Year;
+                        req.eventTime.month = now.Month;
+                        req.eventTime.day = now.Day;
+                        req.eventTime.hour = now.Hour;
+                        req.eventTime.minute = now.Minute;
+                        req.eventTime.second = now.Second;
 
                         Global.webService.RaiseGPRSConnection();
                         response = Global.webService.CloseUld(req);

@@ -187,13 +187,14 @@ public class frmDeleteULD : System.Windows.Forms.Form
         req.userName = MyAppSettings.Default.UserName;
         req.key = Global.OBRAZOAppKey;
         req.sealNumber = txtSeal.Text;
+        DateTime now = DateTime.Now;
         req.eventTime = new ScanLink.WebReference.XmlDateTime();
-        req.eventTime.year  = DateTime.Now.Year;
-        req.eventTime.month = DateTime.Now.Month;
-        req.eventTime.day   = DateTime.Now.Day;
-        req.eventTime.hour   = DateTime.Now.Hour;
-        req.eventTime.minute = DateTime.Now.Minute;
-        req.eventTime.second = DateTime.Now.Second;  
+        req.eventTime.year  = now.Year;
+        req.eventTime.month = now.Month;
+        req.eventTime.day   = now.Day;
+        req.eventTime.hour   = now.Hour;
+        req.eventTime.minute = now.Minute;
+        req.eventTime.second = now.Second;  
         Global.webService.RaiseGPRSConnection();
         resp = Global.webService.DeleteUld(req);
       }

@@ -66,13 +66,14 @@ namespace ScanLink
                     WebReference.XmlEvent[] ev = new ScanLink.WebReference.XmlEvent[1];
                     ev[0] = new ScanLink.WebReference.XmlEvent();
                     ev[0].item = txtScan.Text;
+                    DateTime now = DateTime.Now;
                     ev[0].time = new ScanLink.WebReference.XmlDateTime();
-                    ev[0].time.year = DateTime.Now.Year;
-                    ev[0].time.month = DateTime.Now.Month;
-                    ev[0].time.day = DateTime.Now.Day;
-                    ev[0].time.hour = DateTime.Now.Hour;
-                    ev[0].time.minute = DateTime.Now.Minute;
-                    ev[0].time.second = DateTime.Now.Second;
+                    ev[0].time.year = now.Year;
+                    ev[0].time.month = now.Month;
+                    ev[0].time.day = now.Day;
+                    ev[0].time.hour = now.Hour;
+                    ev[0].time.minute = now.Minute;
+                    ev[0].time.second = now.Second;
 
                     ScanLink.WebReference.RemFromUld2Response res = null;
                     int retryCount = 0;

@@ -138,6 +138,11 @@ namespace ScanLink
 					txtULD.Enabled = true;
 				}
 			}
+			else
+			{
+				lblULD.Enabled = true;
+				txtULD.Enabled = true;
+			}
 		}
 
         /// <summary>
@@ -279,13 +284,14 @@ namespace ScanLink
                         parm.sortDate.year = Global.SortKey.SortDate.Year;
                         parm.sortDate.month = Global.SortKey.SortDate.Month;
                         parm.sortDate.day = Global.SortKey.SortDate.Day;
+                        DateTime now = DateTime.Now;
                         parm.eventTime = new ScanLink.WebReference.XmlDateTime();
-                        parm.eventTime.year = DateTime.Now.Year;
-                        parm.eventTime.month = DateTime.Now.Month;
-                        parm.eventTime.day = DateTime.Now.Day;
-                        parm.eventTime.hour = DateTime.Now.Hour;
-                        parm.eventTime.minute = DateTime.Now.Minute;
-                        parm.eventTime.second = DateTime.Now.Second;
+                        parm.eventTime.year = now.Year;
+                        parm.eventTime.month = now.Month;
+                        parm.eventTime.day = now.Day;
+                        parm.eventTime.hour = now.Hour;
+                        parm.eventTime.minute = now.Minute;
+                        parm.eventTime.second = now.Second;
                         Global.webService.RaiseGPRSConnection();
                         ret = Global.webService.OpenUld(parm);
                     }
