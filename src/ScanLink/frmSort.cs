@@ -44,6 +44,7 @@ namespace ScanLink
             {
                 cbxType.Items.Add(s);
             }
+            // Select stays off when the chosen date has no sort types.
             btnSelect.Enabled = (cbxType.Items.Count > 0);
         }
 
@@ -88,8 +89,6 @@ namespace ScanLink
 
             //Select today, calls RefreshSort
             cbxDate.SelectedIndex = 1;
-            // Select stays off when today has no sort types.
-            btnSelect.Enabled = (cbxType.Items.Count > 0);
         }
 
         private void cbxDate_SelectedIndexChanged(object sender, EventArgs e)
