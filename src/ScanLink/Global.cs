@@ -307,7 +307,7 @@ namespace ScanLink
             } // for i
 
             return nRet;
-        } // FindStatusindex
+        } // FindStatusIndex
 
         public static string FindStatusDesc(string statusCode)
         {
@@ -374,7 +374,7 @@ namespace ScanLink
             catch { } // try
 
             return deviceID;
-        } // GetDeviceID
+        } // GetRegDeviceID
 
         /// <summary>
         /// Renders each ID byte as two lower-case hex digits, so 3 bytes give 6 characters.
@@ -447,7 +447,7 @@ namespace ScanLink
             {
                 // Odd positions go into sum[1] and even positions into sum[0]. Only the
                 // even-position total is doubled below.
-                sum[i % 2] += (int)CharToNum(s[i]);
+                sum[i % 2] += CharToNum(s[i]);
             } // for i
 
             sum[0] *= 2;
@@ -923,7 +923,7 @@ namespace ScanLink
         {
             int nRet = 0;
             int nCount = 0;
-            int nRemover = 0;
+            int nRemoved = 0;
 
             SqlStmt rs = new SqlStmt();
 
@@ -934,10 +934,10 @@ namespace ScanLink
 
             rs.Execute("SELECT DISTINCT tracknum FROM pkgs WHERE uldnum='" + SqlEsc(uld) + "' AND sealnum='" + SqlEsc(seal) + "' AND remp=1 AND tracknum IN (SELECT DISTINCT tracknum FROM pkgs WHERE uldnum='" + SqlEsc(uld) + "' AND sealnum='" + SqlEsc(seal) + "' AND addp=1)");
             while (rs.Read())
-                nRemover++;
+                nRemoved++;
             rs.Close();
 
-            nRet = nCount - nRemover;
+            nRet = nCount - nRemoved;
             if (nRet < 0)
                 nRet = 0;
 
@@ -1148,7 +1148,7 @@ namespace ScanLink
 
             WebReference.GetCountsForUldResponse reply = null;
             // Checking for connection problem
-            for (int iFailedWs = 0; iFailedWs < ScanLink.Global.Const.MAX_RETRIES; iFailedWs++)
+            for (int iTry = 0; iTry < ScanLink.Global.Const.MAX_RETRIES; iTry++)
             {
                 try
                 {
@@ -1198,7 +1198,7 @@ namespace ScanLink
 
             WebReference.PingResponse reply = null;
             // Checking for connection problem
-            for (int iFailedWs = 0; iFailedWs < ScanLink.Global.Const.MAX_RETRIES; iFailedWs++)
+            for (int iTry = 0; iTry < ScanLink.Global.Const.MAX_RETRIES; iTry++)
             {
                 errMsg = "";
                 try
