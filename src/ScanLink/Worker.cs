@@ -75,7 +75,7 @@ namespace ScanLink
                         arrUld.Add(rec);
                         if (SealNum == "")
                             SealNum = rdd[1];
-                        if (arrUld.Count == 20)
+                        if (arrUld.Count == Global.Const.MAX_BATCH)
                             break;
                     }
                     fl.Close();

@@ -253,7 +253,7 @@ namespace ScanLink
             ScanLink.WebReference.GetCountsForUldResponse response = null;
             // Up to three attempts. Any exception is swallowed and retried. A non-null response
             // ends the loop even when it reports failure.
-            for (int t = 0; t < 3; t++)
+            for (int t = 0; t < Global.Const.MAX_RETRIES; t++)
             {
                 try
                 {
@@ -326,7 +326,7 @@ namespace ScanLink
 
                 ScanLink.WebReference.CloseUldResponse response = null;
                 Cursor.Current = Cursors.WaitCursor;
-                for (int t = 0; t < 3; t++)
+                for (int t = 0; t < Global.Const.MAX_RETRIES; t++)
                 {
                     try
                     {

@@ -176,7 +176,7 @@ public class frmDeleteULD : System.Windows.Forms.Form
     Cursor.Current= Cursors.WaitCursor;
     // Up to three attempts. Exceptions are swallowed, and a null resp means the attempt failed.
     // The request and its timestamp are rebuilt on each try.
-    for (int i=0;i<3;i++)
+    for (int i=0;i<Global.Const.MAX_RETRIES;i++)
     {
       try
       {

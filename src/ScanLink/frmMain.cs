@@ -172,15 +172,15 @@ namespace ScanLink
                 DbFunc.CreateTable("exception", "CREATE TABLE exception (disporder int, exceptcode nchar(2), exceptmsg nchar(20))");
 
                 // Get any files in the data directory
-                Directory.CreateDirectory("\\program files\\ZalreLia\\inbox\\");
-                DirectoryInfo dirInfo = new DirectoryInfo("\\program files\\ZalreLia\\inbox\\");
+                Directory.CreateDirectory(Global.Const.INBOX_DIR);
+                DirectoryInfo dirInfo = new DirectoryInfo(Global.Const.INBOX_DIR);
                 FileInfo[] files = dirInfo.GetFiles("*.txt");
                 // Each inbox file is loaded and then deleted, so a file is imported only once. If
                 // the import throws, the file stays for the next start.
                 foreach (FileInfo fInfo in files)
                 {
                     // Load file to db and delete
-                    String fileName = "\\program files\\ZalreLia\\inbox\\" + fInfo.Name;
+                    String fileName = Global.Const.INBOX_DIR + fInfo.Name;
                     ProcessTXT(fileName);
                     File.Delete(fileName);
                 }

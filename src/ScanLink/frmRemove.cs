@@ -76,10 +76,9 @@ namespace ScanLink
                     ev[0].time.second = now.Second;
 
                     ScanLink.WebReference.RemFromUld2Response res = null;
-                    int retryCount = 0;
                     // Tries up to three times. Any exception counts as a failed try, and the loop
                     // stops at the first reply, even one reporting failure.
-                    for (; retryCount < 3; retryCount++ )
+                    for (int retryCount = 0; retryCount < Global.Const.MAX_RETRIES; retryCount++ )
                     {
                         try
                         {

@@ -145,7 +145,7 @@ namespace ScanLink
 
               // Up to three attempts. Only a null response (an exception or no reply) counts as a
               // failure; a reply with success false is reported and not retried.
-              for (int retries = 0; retries < 3; retries++)
+              for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
               {                
                 msg   = "";
                 try
@@ -258,7 +258,7 @@ namespace ScanLink
           list.Add(item);
           if (sealno == "")
             sealno = values[1];
-          if (size == 20)
+          if (size == Global.Const.MAX_BATCH)
             break;
         }
         fileUtil.Close();
@@ -341,7 +341,7 @@ namespace ScanLink
         while (stmt3.Read())
         {
           response3 = null;
-          for (int retries = 0; retries < 3; retries++)
+          for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             msg  = "";
             try
@@ -426,7 +426,7 @@ namespace ScanLink
         for (int retries4 = 0; retries4 < 3; retries4++)
         {
           GetOpenUldsResponse response4 = null;
-          for (int retries = 0; retries < 3; retries++)
+          for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             msg  = "";
             try
@@ -481,7 +481,7 @@ namespace ScanLink
       {
         UpdateInfo("Getting inbound status data");
         GetPkgStatus2Response  response2  = null;
-        for (int retries = 0; retries < 3; retries++)
+        for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
         {
           msg   = "";
           try
@@ -593,7 +593,7 @@ namespace ScanLink
 
       // A server reply, good or bad, ends the retries. Only a null response leads to another
       // attempt and marks a connection error.
-      for (int retries = 0; retries < 3; retries++)
+      for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
       {
         if (addp)
         {
@@ -720,7 +720,7 @@ namespace ScanLink
         {
           AddToUld2Response  response3 = null;
                     
-          for (int retries = 0; retries < 3; retries++)
+          for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg = "";
             try
@@ -765,7 +765,7 @@ namespace ScanLink
         {
           RemFromUld2Response  response2 = null;
 
-          for (int retries = 0; retries < 3; retries++)
+          for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg    = "";
             try
@@ -857,7 +857,7 @@ namespace ScanLink
         {
           // The row that triggers the break is not consumed; the query is rerun after each delete,
           // so that row starts the next chunk.
-          if ((seal != stmt3.fetch("sealnum") && item.Count > 0) || item.Count == 20)
+          if ((seal != stmt3.fetch("sealnum") && item.Count > 0) || item.Count == Global.Const.MAX_BATCH)
             break;
           seal = stmt3.fetch("sealnum");
           UldData item2 = new UldData();
@@ -891,7 +891,7 @@ namespace ScanLink
           stmt3.Execute("SELECT * FROM pkgs WHERE remp=1 ORDER BY sealnum");
           while (stmt3.Read())
           {
-            if ((seal != stmt3.fetch("sealnum") && item.Count > 0) || item.Count == 20)
+            if ((seal != stmt3.fetch("sealnum") && item.Count > 0) || item.Count == Global.Const.MAX_BATCH)
               break;
             seal = stmt3.fetch("sealnum");
             UldData item2 = new UldData();
@@ -1016,7 +1016,7 @@ namespace ScanLink
         {
           // Sorting by location makes each location's rows contiguous, so a location change or 20
           // rows ends the chunk.
-          if ((location != stmt.fetch("whslocation") && wList.Count > 0) || wList.Count == 20)
+          if ((location != stmt.fetch("whslocation") && wList.Count > 0) || wList.Count == Global.Const.MAX_BATCH)
             break;
           location        = stmt.fetch("whslocation");
           XmlWhseEvent witem = new XmlWhseEvent();
@@ -1056,7 +1056,7 @@ namespace ScanLink
           WhseScanResponse response5  = null;
           WhseScanRequest request5    = new WhseScanRequest();
           
-          for (int retries = 0; retries < 3; retries++)
+          for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg             = "";
             try
@@ -1194,7 +1194,7 @@ namespace ScanLink
           }
           ScanResponse response5  = null;
           ScanRequest request5    = new ScanRequest();
-          for (int retries = 0; retries < 3; retries++)
+          for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg             = "";
             try
@@ -1329,7 +1329,7 @@ namespace ScanLink
           }
           XcpScanResponse response5  = null;
           XcpScanRequest request5    = new XcpScanRequest();
-          for (int retries = 0; retries < 3; retries++)
+          for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg           = "";
             try

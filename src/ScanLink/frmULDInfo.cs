@@ -263,7 +263,7 @@ namespace ScanLink
                 // Up to three attempts. Any exception is swallowed and counts as a failed attempt,
                 // and the request is rebuilt each time, so the event time is the time of that
                 // attempt.
-                for (int retry = 0; retry < 3; retry++)
+                for (int retry = 0; retry < Global.Const.MAX_RETRIES; retry++)
                 {
                     try
                     {
