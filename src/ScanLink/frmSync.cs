@@ -331,49 +331,49 @@ namespace ScanLink
         // sets it back to true.
         Global.PendingUlds = false;
 
-        CloseUldResponse  response3 = null;
-        CloseUldRequest   request3  = new CloseUldRequest();
-        SqlStmt stmt3               = new SqlStmt();
+        CloseUldResponse  closeResponse = null;
+        CloseUldRequest   closeRequest  = new CloseUldRequest();
+        SqlStmt closeStmt               = new SqlStmt();
 
         // Closings are sent in event-time order so the server sees them in the same order they
         // happened on the device.
-        stmt3.Execute("SELECT * FROM uld WHERE closeuld=1 ORDER BY eventtime");
-        while (stmt3.Read())
+        closeStmt.Execute("SELECT * FROM uld WHERE closeuld=1 ORDER BY eventtime");
+        while (closeStmt.Read())
         {
-          response3 = null;
+          closeResponse = null;
           for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             msg  = "";
             try
             {
-              request3.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-              request3.deviceName = Global.GetRegDeviceID();
-              request3.location   = MyAppSettings.Default.Location;
-              request3.userName   = MyAppSettings.Default.UserName;
-              request3.key        = Global.OBRAZOAppKey;
-              request3.sealNumber = stmt3.fetch("sealnum");
-              request3.pctFull    = stmt3.fetchInt("prcFull");
-              DateTime eventTime  = stmt3.fetchDateTime("eventtime");
-              request3.eventTime  = new XmlDateTime();
-              request3.eventTime.year     = eventTime.Year;
-              request3.eventTime.month    = eventTime.Month;
-              request3.eventTime.day      = eventTime.Day;
-              request3.eventTime.hour     = eventTime.Hour;
-              request3.eventTime.minute   = eventTime.Minute;
-              request3.eventTime.second   = eventTime.Second;
+              closeRequest.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+              closeRequest.deviceName = Global.GetRegDeviceID();
+              closeRequest.location   = MyAppSettings.Default.Location;
+              closeRequest.userName   = MyAppSettings.Default.UserName;
+              closeRequest.key        = Global.OBRAZOAppKey;
+              closeRequest.sealNumber = closeStmt.fetch("sealnum");
+              closeRequest.pctFull    = closeStmt.fetchInt("prcFull");
+              DateTime eventTime  = closeStmt.fetchDateTime("eventtime");
+              closeRequest.eventTime  = new XmlDateTime();
+              closeRequest.eventTime.year     = eventTime.Year;
+              closeRequest.eventTime.month    = eventTime.Month;
+              closeRequest.eventTime.day      = eventTime.Day;
+              closeRequest.eventTime.hour     = eventTime.Hour;
+              closeRequest.eventTime.minute   = eventTime.Minute;
+              closeRequest.eventTime.second   = eventTime.Second;
               Global.webService.RaiseGPRSConnection();
-              response3           = Global.webService.CloseUld(request3);
+              closeResponse           = Global.webService.CloseUld(closeRequest);
             }
             catch (Exception err)
             {
               msg = "Exception! " + err.Message;
             }
-            if (response3 != null)
+            if (closeResponse != null)
               break;
           }
           // A closing with no response stops the closings and also skips the local container
           // refresh below.
-          if (response3 == null)
+          if (closeResponse == null)
           {
             error             = true;
             fatalError        = true;
@@ -385,12 +385,12 @@ namespace ScanLink
             }
             break;
           }
-          else if (! response3.success)
+          else if (! closeResponse.success)
           {
-            UpdateInfo(request3.sealNumber + ": " + response3.msgName);
+            UpdateInfo(closeRequest.sealNumber + ": " + closeResponse.msgName);
           }
         }
-        stmt3.Close();
+        closeStmt.Close();
       }
                     
       if (! fatalError)
@@ -404,8 +404,8 @@ namespace ScanLink
       // download phases.
       error = false;
       UpdateInfo("Getting active movements/loads");
-      GetLoadPlansResponse response5 = null;
-      if (! Global.WS_GetMovements(ref response5, ref msg))
+      GetLoadPlansResponse movementsResponse = null;
+      if (! Global.WS_GetMovements(ref movementsResponse, ref msg))
       {
         error  = true;
         if (msg.Length > 0)
@@ -414,44 +414,43 @@ namespace ScanLink
           msg = "";
         }
       }
-      else if (! response5.success)
-        UpdateInfo(Properties.Resources.msgErrorReply + response5.msgName);
+      else if (! movementsResponse.success)
+        UpdateInfo(Properties.Resources.msgErrorReply + movementsResponse.msgName);
       else
       {
         UpdateInfo("Getting active ULDs");
         // Fetches open containers for yesterday, today and tomorrow: the loop runs three times
         // starting one day back. For example, on 10 May it asks for 9, 10 and 11 May.
-        DateTime sortDate = new DateTime();
-        sortDate = DateTime.Today.AddDays(-1);
-        for (int retries4 = 0; retries4 < 3; retries4++)
+        DateTime sortDate = DateTime.Today.AddDays(-1);
+        for (int day = 0; day < 3; day++)
         {
-          GetOpenUldsResponse response4 = null;
+          GetOpenUldsResponse openUldsResponse = null;
           for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             msg  = "";
             try
             {
-              GetOpenUldsRequest request4 = new GetOpenUldsRequest();
-              request4.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-              request4.deviceName   = Global.GetRegDeviceID();
-              request4.location     = MyAppSettings.Default.Location;
-              request4.userName     = MyAppSettings.Default.UserName;
-              request4.key          = Global.OBRAZOAppKey;
-              request4.sortDate     = new XmlDate();
-              request4.sortDate.year  = sortDate.Year;
-              request4.sortDate.month = sortDate.Month;
-              request4.sortDate.day   = sortDate.Day;
+              GetOpenUldsRequest openUldsRequest = new GetOpenUldsRequest();
+              openUldsRequest.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+              openUldsRequest.deviceName   = Global.GetRegDeviceID();
+              openUldsRequest.location     = MyAppSettings.Default.Location;
+              openUldsRequest.userName     = MyAppSettings.Default.UserName;
+              openUldsRequest.key          = Global.OBRAZOAppKey;
+              openUldsRequest.sortDate     = new XmlDate();
+              openUldsRequest.sortDate.year  = sortDate.Year;
+              openUldsRequest.sortDate.month = sortDate.Month;
+              openUldsRequest.sortDate.day   = sortDate.Day;
               Global.webService.RaiseGPRSConnection();
-              response4           = Global.webService.GetOpenUlds(request4);
+              openUldsResponse           = Global.webService.GetOpenUlds(openUldsRequest);
             }
             catch (Exception err)
             {
               msg = "Exception! " + err.Message;
             }
-            if (response4 != null)
+            if (openUldsResponse != null)
               break;
           }
-          if (response4 == null)
+          if (openUldsResponse == null)
           {
             error  = true;
             if (msg.Length > 0)
@@ -462,11 +461,11 @@ namespace ScanLink
           }
           else
           {
-            if (! response4.success)
-              UpdateInfo(Properties.Resources.msgErrorReply + response4.msgName);
+            if (! openUldsResponse.success)
+              UpdateInfo(Properties.Resources.msgErrorReply + openUldsResponse.msgName);
             // Open containers are merged even when success is false. Ulds may then be null, and
             // that is passed on unchanged.
-            Global.UpdateUld(response4.ulds, true);
+            Global.UpdateUld(openUldsResponse.ulds, true);
           }
 
           // The first day that gets no response ends the day loop.
@@ -480,29 +479,29 @@ namespace ScanLink
       if (chkGetInbounds.Checked)
       {
         UpdateInfo("Getting inbound status data");
-        GetPkgStatus2Response  response2  = null;
+        GetPkgStatus2Response  statusResponse  = null;
         for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
         {
           msg   = "";
           try
           {
-            GetPkgStatus2Request request2 = new GetPkgStatus2Request();
-            request2.appVersion   = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-            request2.deviceName   = Global.GetRegDeviceID();
-            request2.location     = MyAppSettings.Default.Location;
-            request2.userName     = MyAppSettings.Default.UserName;
-            request2.key          = Global.OBRAZOAppKey;
+            GetPkgStatus2Request statusRequest = new GetPkgStatus2Request();
+            statusRequest.appVersion   = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            statusRequest.deviceName   = Global.GetRegDeviceID();
+            statusRequest.location     = MyAppSettings.Default.Location;
+            statusRequest.userName     = MyAppSettings.Default.UserName;
+            statusRequest.key          = Global.OBRAZOAppKey;
             Global.webService.RaiseGPRSConnection();
-            response2             = Global.webService.GetPkgStatus2(request2);
+            statusResponse             = Global.webService.GetPkgStatus2(statusRequest);
           }
           catch (Exception err)
           {
             msg = "Exception! " + err.Message;
           }
-          if (response2 != null)
+          if (statusResponse != null)
             break;
         }
-        if (response2 == null)
+        if (statusResponse == null)
         {
           error  = true;
           if (msg.Length > 0)
@@ -511,15 +510,15 @@ namespace ScanLink
             msg = "";
           }
         }
-        else if (! response2.success)
-          UpdateInfo(Properties.Resources.msgErrorReply + response2.msgName);
+        else if (! statusResponse.success)
+          UpdateInfo(Properties.Resources.msgErrorReply + statusResponse.msgName);
         else
         {
-          Global.UpdatePkgStatus(response2.pkgStatuses);
+          Global.UpdatePkgStatus(statusResponse.pkgStatuses);
           int numReceived = 0;
           // The server may return no status array, so a null array is counted as zero records.
-          if (response2.pkgStatuses != null)
-            numReceived   = response2.pkgStatuses.Length;
+          if (statusResponse.pkgStatuses != null)
+            numReceived   = statusResponse.pkgStatuses.Length;
           UpdateInfo(numReceived.ToString() + " status records received");
         }
       }
@@ -556,7 +555,7 @@ namespace ScanLink
         }
         else
         {
-          lstInfo.Items.Insert(lstInfo.Items.Count, buffer.Substring(0));
+          lstInfo.Items.Insert(lstInfo.Items.Count, buffer);
           buffer = "";
         }
       }
@@ -566,28 +565,27 @@ namespace ScanLink
     }
 
     /// <summary>
-    /// Sends one seal's events as a single add (addp) or remove request. Inside, success is true
-    /// when sending failed, and the method returns its negation. When batch is false the sent lines
-    /// are also deleted from data.txt.
+    /// Sends one seal's events as a single add (addp) or remove request, and returns true when the
+    /// server accepted them. When batch is false the sent lines are also deleted from data.txt.
     /// </summary>
     private bool SendUldBatch(ArrayList list, string sealnumber, bool batch, bool addp, ref string errMsg)
     {
-      bool success = true;
+      bool failed = true;
       int size       = 0;
-      XmlEvent[] item= new XmlEvent[list.Count];
-      System.Collections.IEnumerator listAux = ((System.Collections.IEnumerable)(list)).GetEnumerator();
+      XmlEvent[] events= new XmlEvent[list.Count];
+      System.Collections.IEnumerator listAux = list.GetEnumerator();
       while (listAux.MoveNext())
       {
         UldData data= (UldData)listAux.Current;
-        item[size]  = new XmlEvent();
-        item[size].item    = data.Item;
-        item[size].time = new XmlDateTime();
-        item[size].time.year    = data.EventTime.Year;
-        item[size].time.month   = data.EventTime.Month;
-        item[size].time.day     = data.EventTime.Day;
-        item[size].time.hour    = data.EventTime.Hour;
-        item[size].time.minute  = data.EventTime.Minute;
-        item[size].time.second  = data.EventTime.Second;
+        events[size]  = new XmlEvent();
+        events[size].item    = data.Item;
+        events[size].time = new XmlDateTime();
+        events[size].time.year    = data.EventTime.Year;
+        events[size].time.month   = data.EventTime.Month;
+        events[size].time.day     = data.EventTime.Day;
+        events[size].time.hour    = data.EventTime.Hour;
+        events[size].time.minute  = data.EventTime.Minute;
+        events[size].time.second  = data.EventTime.Second;
         size++;
       }
 
@@ -597,35 +595,35 @@ namespace ScanLink
       {
         if (addp)
         {
-          AddToUld2Response response6 = null;
+          AddToUld2Response addResponse = null;
           errMsg                      = "";
           try
           {
-            AddToUld2Request request6 = new AddToUld2Request();
-            request6.appVersion   = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-            request6.deviceName   = Global.GetRegDeviceID();
-            request6.location     = MyAppSettings.Default.Location;
-            request6.userName     = MyAppSettings.Default.UserName;
-            request6.key          = Global.OBRAZOAppKey;
-            request6.parentSeal   = sealnumber;
-            request6.events       = item;
+            AddToUld2Request addRequest = new AddToUld2Request();
+            addRequest.appVersion   = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            addRequest.deviceName   = Global.GetRegDeviceID();
+            addRequest.location     = MyAppSettings.Default.Location;
+            addRequest.userName     = MyAppSettings.Default.UserName;
+            addRequest.key          = Global.OBRAZOAppKey;
+            addRequest.parentSeal   = sealnumber;
+            addRequest.events       = events;
             Global.webService.RaiseGPRSConnection();
-            response6             = Global.webService.AddToUld2(request6);
+            addResponse             = Global.webService.AddToUld2(addRequest);
           }
           catch (Exception err)
           {
             errMsg = "Exception! " + err.Message;
           }
-          if (response6 != null)
+          if (addResponse != null)
           {
             // A reply with success false sets the failure flag, so the caller stops and keeps the
             // data.
-            success     = ! response6.success;
-            if (response6.success)
+            failed     = ! addResponse.success;
+            if (addResponse.success)
               break;
             else
             {
-              errMsg = "Error! " + response6.msgName;
+              errMsg = "Error! " + addResponse.msgName;
               break;
             }
           }
@@ -634,33 +632,33 @@ namespace ScanLink
         }
         else
         {
-          RemFromUld2Response response7   = null;
+          RemFromUld2Response removeResponse   = null;
           errMsg                          = "";
           try
           {
-            RemFromUld2Request request7   = new RemFromUld2Request();
-            request7.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-            request7.deviceName = Global.GetRegDeviceID();
-            request7.location   = MyAppSettings.Default.Location;
-            request7.userName   = MyAppSettings.Default.UserName;
-            request7.key        = Global.OBRAZOAppKey;
-            request7.parentSeal = sealnumber;
-            request7.events     = item;
+            RemFromUld2Request removeRequest   = new RemFromUld2Request();
+            removeRequest.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            removeRequest.deviceName = Global.GetRegDeviceID();
+            removeRequest.location   = MyAppSettings.Default.Location;
+            removeRequest.userName   = MyAppSettings.Default.UserName;
+            removeRequest.key        = Global.OBRAZOAppKey;
+            removeRequest.parentSeal = sealnumber;
+            removeRequest.events     = events;
             Global.webService.RaiseGPRSConnection();
-            response7           = Global.webService.RemFromUld2(request7);
+            removeResponse           = Global.webService.RemFromUld2(removeRequest);
           }
           catch (Exception err)
           {
             errMsg = "Exception! " + err.Message;
           }
-          if (response7 != null)
+          if (removeResponse != null)
           {
-            success     = ! response7.success;
-            if (response7.success)
+            failed     = ! removeResponse.success;
+            if (removeResponse.success)
               break;
             else
             {
-              errMsg = "Error! " + response7.msgName;
+              errMsg = "Error! " + removeResponse.msgName;
               break;
             }
           }
@@ -671,22 +669,20 @@ namespace ScanLink
       
       // File lines are deleted only after a successful non-batch send. Truncate then trims the
       // file after the deletions.
-      if (! success && ! batch)
+      if (! failed && ! batch)
       {
-        int count      = 0;
         FileUtil fileUtil = FileUtil.NewFileUtil("data.txt");
-        System.Collections.IEnumerator tempEnumerator2 = ((System.Collections.IEnumerable)(list)).GetEnumerator();
+        System.Collections.IEnumerator tempEnumerator2 = list.GetEnumerator();
         while (tempEnumerator2.MoveNext())
         {
           UldData data = (UldData)tempEnumerator2.Current;
           fileUtil.Delete(data.offset);
-          count++;
         }
         fileUtil.Truncate();
         fileUtil.Close();
       }
 
-      return ! success;
+      return ! failed;
     }
 
     /// <summary>
@@ -695,111 +691,110 @@ namespace ScanLink
     /// </summary>
     private bool SendBatchPkgs(ref string errMsg)
     {
-      bool success        = false;
+      bool failed        = false;
       bool rejected       = false;
       ArrayList list      = new System.Collections.ArrayList();
-      SqlStmt stmt3       = new SqlStmt();
-      stmt3.Execute("SELECT * FROM pkgs");
-      while (stmt3.Read())
+      SqlStmt stmt       = new SqlStmt();
+      stmt.Execute("SELECT * FROM pkgs");
+      while (stmt.Read())
       {
-        XmlEvent[] item   = new XmlEvent[1];
-        item[0]           = new XmlEvent();
-        item[0].item      = stmt3.fetch("tracknum");
-        DateTime eventTime= new DateTime();
-        eventTime         = stmt3.fetchDateTime("eventtime");
-        item[0].time      = new XmlDateTime();
-        item[0].time.year     = eventTime.Year;
-        item[0].time.month    = eventTime.Month;
-        item[0].time.day      = eventTime.Day;
-        item[0].time.hour     = eventTime.Hour;
-        item[0].time.minute   = eventTime.Minute;
-        item[0].time.second   = eventTime.Second;
+        XmlEvent[] events   = new XmlEvent[1];
+        events[0]           = new XmlEvent();
+        events[0].item      = stmt.fetch("tracknum");
+        DateTime eventTime= stmt.fetchDateTime("eventtime");
+        events[0].time      = new XmlDateTime();
+        events[0].time.year     = eventTime.Year;
+        events[0].time.month    = eventTime.Month;
+        events[0].time.day      = eventTime.Day;
+        events[0].time.hour     = eventTime.Hour;
+        events[0].time.minute   = eventTime.Minute;
+        events[0].time.second   = eventTime.Second;
 
         // Add takes precedence: a row flagged both addp and remp is sent only as an add.
-        if (stmt3.fetchBool("addp"))
+        if (stmt.fetchBool("addp"))
         {
-          AddToUld2Response  response3 = null;
+          AddToUld2Response  addResponse = null;
                     
           for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg = "";
             try
             {
-              AddToUld2Request request3 = new AddToUld2Request();
-              request3.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-              request3.deviceName = Global.GetRegDeviceID();
-              request3.location   = MyAppSettings.Default.Location;
-              request3.userName   = MyAppSettings.Default.UserName;
-              request3.key        = Global.OBRAZOAppKey;
-              request3.parentSeal = stmt3.fetch("sealnum");
-              request3.events     = item;
+              AddToUld2Request addRequest = new AddToUld2Request();
+              addRequest.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+              addRequest.deviceName = Global.GetRegDeviceID();
+              addRequest.location   = MyAppSettings.Default.Location;
+              addRequest.userName   = MyAppSettings.Default.UserName;
+              addRequest.key        = Global.OBRAZOAppKey;
+              addRequest.parentSeal = stmt.fetch("sealnum");
+              addRequest.events     = events;
               Global.webService.RaiseGPRSConnection();
-              response3           = Global.webService.AddToUld2(request3);
+              addResponse           = Global.webService.AddToUld2(addRequest);
             }
             catch (Exception err)
             {
               errMsg = "Exception! " + err.Message;
             }
-            if (response3 != null)
+            if (addResponse != null)
             {
-              success = ! response3.success;
-              if (response3.success)
+              failed = ! addResponse.success;
+              if (addResponse.success)
                 break;
               else
               {
-                errMsg = "Error! " + response3.msgName;
+                errMsg = "Error! " + addResponse.msgName;
                 break;
               }
             }
           }
           // No response after three tries aborts the whole table scan. Rows already accepted are
           // still deleted below.
-          if (response3 == null)
+          if (addResponse == null)
           {
-            success = true;
+            failed = true;
             connError = true;
             break;
           }
         }
-        else if (stmt3.fetchBool("remp"))
+        else if (stmt.fetchBool("remp"))
         {
-          RemFromUld2Response  response2 = null;
+          RemFromUld2Response  removeResponse = null;
 
           for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg    = "";
             try
             {
-              RemFromUld2Request request2 = new RemFromUld2Request();
-              request2.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-              request2.deviceName = Global.GetRegDeviceID();
-              request2.location   = MyAppSettings.Default.Location;
-              request2.userName   = MyAppSettings.Default.UserName;
-              request2.key        = Global.OBRAZOAppKey;
-              request2.parentSeal = stmt3.fetch("sealnum");
-              request2.events     = item;
+              RemFromUld2Request removeRequest = new RemFromUld2Request();
+              removeRequest.appVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+              removeRequest.deviceName = Global.GetRegDeviceID();
+              removeRequest.location   = MyAppSettings.Default.Location;
+              removeRequest.userName   = MyAppSettings.Default.UserName;
+              removeRequest.key        = Global.OBRAZOAppKey;
+              removeRequest.parentSeal = stmt.fetch("sealnum");
+              removeRequest.events     = events;
               Global.webService.RaiseGPRSConnection();
-              response2           = Global.webService.RemFromUld2(request2);
+              removeResponse           = Global.webService.RemFromUld2(removeRequest);
             }
             catch (Exception err)
             {
               errMsg = "Exception! " + err.Message;
             }
-            if (response2 != null)
+            if (removeResponse != null)
             {
-              success     = ! response2.success;
-              if (response2.success)
+              failed     = ! removeResponse.success;
+              if (removeResponse.success)
                 break;
               else
               {
-                errMsg = "Error! " + response2.msgName;
+                errMsg = "Error! " + removeResponse.msgName;
                 break;
               }
             }
           }
-          if (response2 == null)
+          if (removeResponse == null)
           {
-            success = true;
+            failed = true;
             connError = true;
             break;
           }
@@ -807,34 +802,33 @@ namespace ScanLink
 
         // The row is collected for deletion instead of deleted here, because the select statement
         // is still being read.
-        if (success == false)
+        if (! failed)
         {
-          UldData item2  = new UldData();
-          item2.SealNum  = stmt3.fetch("sealnum");
-          item2.Item     = stmt3.fetch("tracknum");
-          item2.EventTime= new System.DateTime();
-          item2.EventTime= stmt3.fetchDateTime("eventtime");
-          item2.Add      = stmt3.fetchBool("addp");
-          item2.offset   = -1;
-          list.Add(item2);
+          UldData pkg  = new UldData();
+          pkg.SealNum  = stmt.fetch("sealnum");
+          pkg.Item     = stmt.fetch("tracknum");
+          pkg.EventTime= stmt.fetchDateTime("eventtime");
+          pkg.Add      = stmt.fetchBool("addp");
+          pkg.offset   = -1;
+          list.Add(pkg);
         }
         else
           rejected = true;
       }
-      stmt3.Close();
+      stmt.Close();
       // Deletes each accepted row by seal, tracking number, direction and event time to the
       // second. Rows that match on all four are removed together.
       if (list.Count > 0)
       {
-        System.Collections.IEnumerator tempEnumerator = ((System.Collections.IEnumerable)(list)).GetEnumerator();
+        System.Collections.IEnumerator tempEnumerator = list.GetEnumerator();
         while (tempEnumerator.MoveNext())
         {
-          UldData item2  = (UldData)tempEnumerator.Current;
-          DeletePkgs(item2.SealNum, item2.Item, item2.Add, item2.EventTime);
+          UldData pkg  = (UldData)tempEnumerator.Current;
+          DeletePkgs(pkg.SealNum, pkg.Item, pkg.Add, pkg.EventTime);
         }
       }
 
-      return ! (success || rejected);
+      return ! (failed || rejected);
     }
 
     /// <summary>
@@ -843,37 +837,36 @@ namespace ScanLink
     /// </summary>
     private bool SendBatchPkgsOld(ref string errMsg)
     {
-      bool success        = false;
+      bool failed        = false;
       bool endSend        = false;
       string seal = "";
-      SqlStmt stmt3   = new SqlStmt();
-      System.Collections.ArrayList item = new System.Collections.ArrayList();
+      SqlStmt stmt   = new SqlStmt();
+      System.Collections.ArrayList pkglist = new System.Collections.ArrayList();
       while (! endSend)
       {
         seal = "";
-        item.Clear();
-        stmt3.Execute("SELECT * FROM pkgs WHERE addp=1 ORDER BY sealnum");
-        while (stmt3.Read())
+        pkglist.Clear();
+        stmt.Execute("SELECT * FROM pkgs WHERE addp=1 ORDER BY sealnum");
+        while (stmt.Read())
         {
           // The row that triggers the break is not consumed; the query is rerun after each delete,
           // so that row starts the next chunk.
-          if ((seal != stmt3.fetch("sealnum") && item.Count > 0) || item.Count == Global.Const.MAX_BATCH)
+          if ((seal != stmt.fetch("sealnum") && pkglist.Count > 0) || pkglist.Count == Global.Const.MAX_BATCH)
             break;
-          seal = stmt3.fetch("sealnum");
-          UldData item2 = new UldData();
-          item2.Item    = stmt3.fetch("tracknum");
-          item2.EventTime= new System.DateTime();
-          item2.EventTime= stmt3.fetchDateTime("eventtime");
-          item2.offset   = -1;
-          item.Add(item2);
+          seal = stmt.fetch("sealnum");
+          UldData pkg = new UldData();
+          pkg.Item    = stmt.fetch("tracknum");
+          pkg.EventTime= stmt.fetchDateTime("eventtime");
+          pkg.offset   = -1;
+          pkglist.Add(pkg);
         }
-        if (item.Count > 0)
+        if (pkglist.Count > 0)
         {
-          if (SendUldBatch(item, seal, true, true, ref errMsg))
-            DeletePkgs(seal, item, true);
+          if (SendUldBatch(pkglist, seal, true, true, ref errMsg))
+            DeletePkgs(seal, pkglist, true);
           else
           {
-            success = true;
+            failed = true;
             break;
           }
         }
@@ -881,33 +874,32 @@ namespace ScanLink
           endSend     = true;
       }
 
-      if (! success)
+      if (! failed)
       {
         endSend         = false;
         while (! endSend)
         {
           seal = "";
-          item.Clear();
-          stmt3.Execute("SELECT * FROM pkgs WHERE remp=1 ORDER BY sealnum");
-          while (stmt3.Read())
+          pkglist.Clear();
+          stmt.Execute("SELECT * FROM pkgs WHERE remp=1 ORDER BY sealnum");
+          while (stmt.Read())
           {
-            if ((seal != stmt3.fetch("sealnum") && item.Count > 0) || item.Count == Global.Const.MAX_BATCH)
+            if ((seal != stmt.fetch("sealnum") && pkglist.Count > 0) || pkglist.Count == Global.Const.MAX_BATCH)
               break;
-            seal = stmt3.fetch("sealnum");
-            UldData item2 = new UldData();
-            item2.Item    = stmt3.fetch("tracknum");
-            item2.EventTime= new System.DateTime();
-            item2.EventTime= stmt3.fetchDateTime("eventtime");
-            item2.offset   = -1;
-            item.Add(item2);
+            seal = stmt.fetch("sealnum");
+            UldData pkg = new UldData();
+            pkg.Item    = stmt.fetch("tracknum");
+            pkg.EventTime= stmt.fetchDateTime("eventtime");
+            pkg.offset   = -1;
+            pkglist.Add(pkg);
           }
-          if (item.Count > 0)
+          if (pkglist.Count > 0)
           {
-            if (SendUldBatch(item, seal, true, false, ref errMsg))
-              DeletePkgs(seal, item, false);
+            if (SendUldBatch(pkglist, seal, true, false, ref errMsg))
+              DeletePkgs(seal, pkglist, false);
             else
             {
-              success = true;
+              failed = true;
               break;
             }
           }
@@ -915,8 +907,8 @@ namespace ScanLink
             endSend     = true;
         }
       }
-      stmt3.Close();
-      return ! success;
+      stmt.Close();
+      return ! failed;
     }
 
     /// <summary>
@@ -960,7 +952,7 @@ namespace ScanLink
       if (pkglist.Count > 0)
       {
         fullStmt       += " AND tracknum IN (";
-        System.Collections.IEnumerator tempEnumerator = ((System.Collections.IEnumerable)(pkglist)).GetEnumerator();
+        System.Collections.IEnumerator tempEnumerator = pkglist.GetEnumerator();
         while (tempEnumerator.MoveNext())
         {
           UldData item = (UldData)tempEnumerator.Current;
@@ -1001,7 +993,7 @@ namespace ScanLink
     /// </summary>
     private bool SendWhsPkgs(ref string errMsg)
     {
-      bool success        = false;
+      bool failed        = false;
       bool endSend        = false;
       string location = "";
       SqlStmt stmt        = new SqlStmt();
@@ -1024,14 +1016,12 @@ namespace ScanLink
           witem.item    = stmt.fetch("tracknum");
           witem.statusCode    = stmt.fetchFull("statuscode");
           witem.sortType      = stmt.fetch("sorttype");
-          DateTime sortDate   = new DateTime();
-          sortDate        = stmt.fetchDateTime("sortdate");
+          DateTime sortDate   = stmt.fetchDateTime("sortdate");
           witem.sortDate  = new XmlDate();
           witem.sortDate.year  = sortDate.Year;
           witem.sortDate.month = sortDate.Month;
           witem.sortDate.day   = sortDate.Day;
-          DateTime eventTime  = new DateTime();
-          eventTime       = stmt.fetchDateTime("eventtime");
+          DateTime eventTime  = stmt.fetchDateTime("eventtime");
           witem.time      = new XmlDateTime();
           witem.time.year = eventTime.Year;
           witem.time.month= eventTime.Month;
@@ -1044,58 +1034,57 @@ namespace ScanLink
         if (wList.Count > 0)
         {
           size                   = 0;
-          XmlWhseEvent[] pk5   = new XmlWhseEvent[wList.Count];
-          System.Collections.IEnumerator enum5 = ((System.Collections.IEnumerable)(wList)).GetEnumerator();
+          XmlWhseEvent[] scans   = new XmlWhseEvent[wList.Count];
+          System.Collections.IEnumerator enum5 = wList.GetEnumerator();
           while (enum5.MoveNext())
           {
             XmlWhseEvent data     = (XmlWhseEvent)enum5.Current;
-            pk5[size] = new XmlWhseEvent();
-            pk5[size] = data;
+            scans[size] = data;
             size ++;
           }
-          WhseScanResponse response5  = null;
-          WhseScanRequest request5    = new WhseScanRequest();
+          WhseScanResponse response  = null;
+          WhseScanRequest request    = new WhseScanRequest();
           
           for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg             = "";
             try
             {
-              request5.appVersion= System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-              request5.deviceName= Global.GetRegDeviceID();
-              request5.location  = MyAppSettings.Default.Location;
-              request5.userName  = MyAppSettings.Default.UserName;
-              request5.key       = Global.OBRAZOAppKey;
-              request5.scans     = pk5;
+              request.appVersion= System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+              request.deviceName= Global.GetRegDeviceID();
+              request.location  = MyAppSettings.Default.Location;
+              request.userName  = MyAppSettings.Default.UserName;
+              request.key       = Global.OBRAZOAppKey;
+              request.scans     = scans;
               Global.webService.RaiseGPRSConnection();
-              response5          = Global.webService.WhseScan(request5);
+              response          = Global.webService.WhseScan(request);
             }
             catch (Exception err)
             {
               errMsg = "Exception! " + err.Message;
             }
-            if (response5 != null)
+            if (response != null)
             {
-              success     = ! response5.success;
-              if (response5.success)
+              failed     = ! response.success;
+              if (response.success)
                 break;
               else
               {
-                errMsg = "Error! " + response5.msgName;
+                errMsg = "Error! " + response.msgName;
                 break;
               }
             }
           }
           // No response after three tries stops the upload and keeps this chunk for the next sync.
-          if (response5 == null)
+          if (response == null)
           {
-            success       = true;
+            failed       = true;
             connError     = true;
             break;
           }
 
           // After a server rejection the chunk is kept and the upload stops.
-          if (success== false)
+          if (! failed)
             DeleteWPkgs(wList);
           else
             break;
@@ -1104,7 +1093,7 @@ namespace ScanLink
           endSend       = true;
       }
       stmt.Close();
-      return ! success;
+      return ! failed;
     }
 
     /// <summary>
@@ -1145,7 +1134,7 @@ namespace ScanLink
     /// </summary>
     private bool SendInbPkgs(ref string errMsg)
     {
-      bool success        = false;
+      bool failed        = false;
       bool endSend        = false;
       SqlStmt stmt        = new SqlStmt();
       System.Collections.ArrayList wList = new System.Collections.ArrayList();
@@ -1163,14 +1152,12 @@ namespace ScanLink
           witem.item          = stmt.fetch("tracknum");
           witem.statusCode    = stmt.fetchFull("statuscode");
           witem.sortType      = stmt.fetch("sorttype");
-          DateTime sortDate   = new DateTime();
-          sortDate            = stmt.fetchDateTime("sortdate");
+          DateTime sortDate   = stmt.fetchDateTime("sortdate");
           witem.sortDate      = new XmlDate();
           witem.sortDate.year = sortDate.Year;
           witem.sortDate.month= sortDate.Month;
           witem.sortDate.day  = sortDate.Day;
-          DateTime eventTime  = new DateTime();
-          eventTime           = stmt.fetchDateTime("eventtime");
+          DateTime eventTime  = stmt.fetchDateTime("eventtime");
           witem.time          = new XmlDateTime();
           witem.time.year     = eventTime.Year;
           witem.time.month    = eventTime.Month;
@@ -1183,57 +1170,57 @@ namespace ScanLink
         if (wList.Count > 0)
         {
           numScans            = 0;
-          XmlScanEvent[] pk5  = new XmlScanEvent[wList.Count];
-          System.Collections.IEnumerator enum5 = ((System.Collections.IEnumerable)(wList)).GetEnumerator();
+          XmlScanEvent[] scans  = new XmlScanEvent[wList.Count];
+          System.Collections.IEnumerator enum5 = wList.GetEnumerator();
           while (enum5.MoveNext())
           {
             XmlScanEvent data     = (XmlScanEvent)enum5.Current;
-            pk5[numScans] = new XmlScanEvent();
-            pk5[numScans]  = data;
+            scans[numScans]  = data;
             numScans ++;
           }
-          ScanResponse response5  = null;
-          ScanRequest request5    = new ScanRequest();
+          ScanResponse response  = null;
+          ScanRequest request    = new ScanRequest();
           for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg             = "";
             try
             {
-              request5.appVersion= System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();              request5.deviceName= Global.GetRegDeviceID();
-              request5.location  = MyAppSettings.Default.Location;
-              request5.userName  = MyAppSettings.Default.UserName;
-              request5.key       = Global.OBRAZOAppKey;
-              request5.scans     = pk5;
+              request.appVersion= System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+              request.deviceName= Global.GetRegDeviceID();
+              request.location  = MyAppSettings.Default.Location;
+              request.userName  = MyAppSettings.Default.UserName;
+              request.key       = Global.OBRAZOAppKey;
+              request.scans     = scans;
               Global.webService.RaiseGPRSConnection();
-              response5          = Global.webService.Scan(request5);
+              response          = Global.webService.Scan(request);
             }
             catch (Exception err)
             {
               errMsg = "Exception! " + err.Message;
             }
-            if (response5 != null)
+            if (response != null)
             {
-              success     = ! response5.success;
-              if (response5.success)
+              failed     = ! response.success;
+              if (response.success)
                 break;
               else
               {
-                errMsg = "Error! " + response5.msgName;
+                errMsg = "Error! " + response.msgName;
                 break;
               }
             }
           }
-          if (response5 == null)
+          if (response == null)
           {
-            success       = true;
+            failed       = true;
             connError     = true;
             break;
           }
 
           // Deleting the accepted chunk is what moves the next requery forward; a rejected chunk
           // is kept and ends the loop.
-          if (success== false)
-            DeleteIPkgs(pk5);
+          if (! failed)
+            DeleteIPkgs(scans);
           else
             break;
         }
@@ -1241,7 +1228,7 @@ namespace ScanLink
           endSend         = true;
       }
       stmt.Close();
-      return ! success;
+      return ! failed;
     }
 
     private void DeleteIPkgs(XmlScanEvent[] wList)
@@ -1269,7 +1256,7 @@ namespace ScanLink
     /// </summary>
     private bool SendExcPkgs(ref string errMsg)
     {
-      bool success        = false;
+      bool failed        = false;
       bool endSend        = false;
       SqlStmt stmt        = new SqlStmt();
       System.Collections.ArrayList wList = new System.Collections.ArrayList();
@@ -1298,14 +1285,12 @@ namespace ScanLink
           // it back against the same column.
           witem.statusCode    = stmt.fetchFull("exceptcode");
           witem.sortType      = stmt.fetch("sorttype");
-          DateTime sortDate   = new DateTime();
-          sortDate            = stmt.fetchDateTime("sortdate");
+          DateTime sortDate   = stmt.fetchDateTime("sortdate");
           witem.sortDate      = new XmlDate();
           witem.sortDate.year = sortDate.Year;
           witem.sortDate.month= sortDate.Month;
           witem.sortDate.day  = sortDate.Day;
-          DateTime eventTime  = new DateTime();
-          eventTime           = stmt.fetchDateTime("eventtime");
+          DateTime eventTime  = stmt.fetchDateTime("eventtime");
           witem.time          = new XmlDateTime();
           witem.time.year     = eventTime.Year;
           witem.time.month    = eventTime.Month;
@@ -1318,56 +1303,55 @@ namespace ScanLink
         if (wList.Count > 0)
         {
           numScans            = 0;
-          XmlXcpEvent[] pk5   = new XmlXcpEvent[wList.Count];
-          System.Collections.IEnumerator enum5 = ((System.Collections.IEnumerable)(wList)).GetEnumerator();
+          XmlXcpEvent[] scans   = new XmlXcpEvent[wList.Count];
+          System.Collections.IEnumerator enum5 = wList.GetEnumerator();
           while (enum5.MoveNext())
           {
             XmlXcpEvent data  = (XmlXcpEvent)enum5.Current;
-            pk5[numScans]     = new XmlXcpEvent();
-            pk5[numScans]     = data;
+            scans[numScans]     = data;
             numScans ++;
           }
-          XcpScanResponse response5  = null;
-          XcpScanRequest request5    = new XcpScanRequest();
+          XcpScanResponse response  = null;
+          XcpScanRequest request    = new XcpScanRequest();
           for (int retries = 0; retries < Global.Const.MAX_RETRIES; retries++)
           {
             errMsg           = "";
             try
             {
-              request5.appVersion= System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-              request5.deviceName= Global.GetRegDeviceID();
-              request5.location  = MyAppSettings.Default.Location;
-              request5.userName  = MyAppSettings.Default.UserName;
-              request5.key       = Global.OBRAZOAppKey;
-              request5.scans     = pk5;
+              request.appVersion= System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+              request.deviceName= Global.GetRegDeviceID();
+              request.location  = MyAppSettings.Default.Location;
+              request.userName  = MyAppSettings.Default.UserName;
+              request.key       = Global.OBRAZOAppKey;
+              request.scans     = scans;
               Global.webService.RaiseGPRSConnection();
-              response5          = Global.webService.XcpScan(request5);
+              response          = Global.webService.XcpScan(request);
             }
             catch (Exception err)
             {
               errMsg = "Exception! " + err.Message;
             }
-            if (response5 != null)
+            if (response != null)
             {
-              success     = ! response5.success;
-              if (response5.success)
+              failed     = ! response.success;
+              if (response.success)
                 break;
               else
               {
-                errMsg = "Error! " + response5.msgName;
+                errMsg = "Error! " + response.msgName;
                 break;
               }
             }
           }
-          if (response5 == null)
+          if (response == null)
           {
-            success       = true;
+            failed       = true;
             connError     = true;
             break;
           }
 
-          if (success== false)
-            DeleteEPkgs(pk5);
+          if (! failed)
+            DeleteEPkgs(scans);
           else
             break;
         }
@@ -1375,7 +1359,7 @@ namespace ScanLink
           endSend         = true;
       }
       stmt.Close();
-      return ! success;
+      return ! failed;
     }
 
     /// <summary>
