@@ -36,22 +36,22 @@ namespace ScanLink
                 // A 50 ms sleep keeps the loop from spinning while it waits out a retry or finds
                 // the queue empty.
                 Thread.Sleep(50);
-                bool first = true;
+                bool sendNow = true;
                 if (fail)
                 {
                     Now = DateTime.Now;
-                    TimeSpan ts2 = TimeSpan.FromTicks(Now.Ticks).Subtract(ts);
+                    TimeSpan elapsed = TimeSpan.FromTicks(Now.Ticks).Subtract(ts);
                     // The status bar is updated once per second. For example, with naptime 30000
                     // and 12 s gone it shows "Retry in 18 seconds".
-                    if ((int)ts2.TotalSeconds != lastCount)
+                    if ((int)elapsed.TotalSeconds != lastCount)
                     {
-                        lastCount = (int)ts2.TotalSeconds;
-                        MyStatusUpdate("Retry in " + (naptime / 1000 - (int)ts2.TotalSeconds).ToString() + " seconds");
+                        lastCount = (int)elapsed.TotalSeconds;
+                        MyStatusUpdate("Retry in " + (naptime / 1000 - (int)elapsed.TotalSeconds).ToString() + " seconds");
                     }
-                    if (ts2.TotalMilliseconds < naptime)
-                        first = false;
+                    if (elapsed.TotalMilliseconds < naptime)
+                        sendNow = false;
                 }
-                if (first)
+                if (sendNow)
                 {
                     string SealNum = "";
                     ArrayList arrUld = new ArrayList();
@@ -63,18 +63,18 @@ namespace ScanLink
                     {
                         // Each record is tab separated: item, seal number, then the time as
                         // yyyyMMddHHmmss.
-                        string[] rdd = rData.Split('\t');
+                        string[] fields = rData.Split('\t');
                         UldData rec = new UldData();
-                        rec.Item = rdd[0];
-                        rec.EventTime = new DateTime(Global.atoi(rdd[2].Substring(0, 4)), Global.atoi(rdd[2].Substring(4, 2)), Global.atoi(rdd[2].Substring(6, 2)), Global.atoi(rdd[2].Substring(8, 2)), Global.atoi(rdd[2].Substring(10, 2)), Global.atoi(rdd[2].Substring(12, 2)));
+                        rec.Item = fields[0];
+                        rec.EventTime = new DateTime(Global.atoi(fields[2].Substring(0, 4)), Global.atoi(fields[2].Substring(4, 2)), Global.atoi(fields[2].Substring(6, 2)), Global.atoi(fields[2].Substring(8, 2)), Global.atoi(fields[2].Substring(10, 2)), Global.atoi(fields[2].Substring(12, 2)));
                         rec.offset = offset;
                         // One batch holds at most 20 records for one seal. A record with a new
                         // seal ends the batch before it is added, so the next pass starts with it.
-                        if (SealNum != "" && SealNum != rdd[1])
+                        if (SealNum != "" && SealNum != fields[1])
                             break;
                         arrUld.Add(rec);
                         if (SealNum == "")
-                            SealNum = rdd[1];
+                            SealNum = fields[1];
                         if (arrUld.Count == Global.Const.MAX_BATCH)
                             break;
                     }
@@ -175,14 +175,12 @@ namespace ScanLink
             {
                 if (res.success)
                 {
-                    int i1 = 0;
                     FileUtil fl = FileUtil.NewFileUtil("data.txt");
                     foreach (UldData xdl in list)
                     {
                         // Deletes by the offsets taken when reading, so the file must not change
                         // between reading and sending.
                         fl.Delete(xdl.offset);
-                        i1++;
                     }
                     fl.Truncate();
                     fl.Close();

@@ -264,7 +264,7 @@ public class frmDeleteULD : System.Windows.Forms.Form
       }
       else
       {
-        lstInfo.Items.Insert(lstInfo.Items.Count,buf.Substring(0));
+        lstInfo.Items.Insert(lstInfo.Items.Count,buf);
         buf = "";
       }
     }
