@@ -50,9 +50,9 @@ namespace ScanLink
             // Mono hands the relative address back as a file URI (file:///ws/intlScanning/), so
             // only its path is taken.
             string path = service.Url;
-            Uri own;
-            if (Uri.TryCreate(path, UriKind.Absolute, out own))
-                path = own.AbsolutePath;
+            Uri absolute;
+            if (Uri.TryCreate(path, UriKind.Absolute, out absolute))
+                path = absolute.AbsolutePath;
             service.Url = new Uri(new Uri(MyAppSettings.Default.URL), path).ToString();
             return service;
         }

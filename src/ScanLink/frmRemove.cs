@@ -180,18 +180,18 @@ namespace ScanLink
 
         private void RemovePkg(string trackNo)
         {
-            SqlStmt s = new SqlStmt();
-            SqlHelper h = new SqlHelper();
-            h.Add("uldnum",uld.uldNumber);
-            h.Add("sealnum",uld.sealNumber);
-            h.Add("tracknum",trackNo);
-            h.Add("addp",false);
-            h.Add("remp",true);
-            h.Add("eventtime",DateTime.Now);
+            SqlStmt sqlstmt = new SqlStmt();
+            SqlHelper sqlhelper = new SqlHelper();
+            sqlhelper.Add("uldnum",uld.uldNumber);
+            sqlhelper.Add("sealnum",uld.sealNumber);
+            sqlhelper.Add("tracknum",trackNo);
+            sqlhelper.Add("addp",false);
+            sqlhelper.Add("remp",true);
+            sqlhelper.Add("eventtime",DateTime.Now);
             // In batch mode the removal is stored as a pkgs row with remp true and addp false,
             // stamped with the local time.
-            s.ExecuteNonQuery(h.BuildInsert("INSERT INTO pkgs"));
-            s.Close();
+            sqlstmt.ExecuteNonQuery(sqlhelper.BuildInsert("INSERT INTO pkgs"));
+            sqlstmt.Close();
         }
     }
 }

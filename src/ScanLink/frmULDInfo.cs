@@ -304,7 +304,7 @@ namespace ScanLink
                 {
                     MessageBox.Show(Properties.Resources.msgFailedWebServiceCall, Properties.Resources.msgConnectionFailure, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                 }
-                else if (ret.success == true)
+                else if (ret.success)
                 {
                     this.DialogResult = DialogResult.OK;
                 }
@@ -317,11 +317,11 @@ namespace ScanLink
 			// runs before this form closes.
 			if (this.DialogResult == DialogResult.OK)
 			{
-				frmScanULD frmULD = new frmScanULD();
-				frmULD.uld = curULD;
-				frmULD.ShowDialog();
-				frmULD.Dispose();
-				frmULD = null;
+				frmScanULD frmScan = new frmScanULD();
+				frmScan.uld = curULD;
+				frmScan.ShowDialog();
+				frmScan.Dispose();
+				frmScan = null;
 			}
 		}
 
