@@ -258,10 +258,10 @@ namespace ScanLink
 
 			// validate scans
 			txtTrackNo.Text = txtTrackNo.Text.Trim().ToUpper();
-			bool OkFormat = Global.UPSCheckSum(txtTrackNo.Text);
+			bool checksumValid = Global.UPSCheckSum(txtTrackNo.Text);
 
 			// Numbers longer than 18 characters are rejected even when the checksum passes.
-			if(OkFormat && txtTrackNo.Text.Length <= 18)
+			if(checksumValid && txtTrackNo.Text.Length <= 18)
 			{
 				// lock current display
 				btnSubmit.Enabled=false;
@@ -270,8 +270,8 @@ namespace ScanLink
 
 
 				// save pkg
-				string mtc="";
-				string pkgStatus = Global.GetPkgStatus(txtTrackNo.Text,ref mtc);
+				string reasonCode="";
+				string pkgStatus = Global.GetPkgStatus(txtTrackNo.Text,ref reasonCode);
 				if(SavePkg(txtTrackNo.Text,pkgStatus))
 				{
 					// The count rises only for a new row; a duplicate scan still shows its status.
@@ -281,7 +281,7 @@ namespace ScanLink
 				// Set even for duplicates.
 				Global.PendingPkgs = true;
 		
-				pkgStatus = Global.UpdateStatus(lstStatus,txtTrackNo.Text,pkgStatus,mtc);
+				pkgStatus = Global.UpdateStatus(lstStatus,txtTrackNo.Text,pkgStatus,reasonCode);
 				lastscan = txtTrackNo.Text + "    " + pkgStatus;
 		
 				// unlock display
@@ -328,7 +328,7 @@ namespace ScanLink
 			
 			// See if tracknum has been loaded
 			SqlStmt sql = new SqlStmt();
-			SqlHelper db = new SqlHelper();
+			SqlHelper sqlhelper = new SqlHelper();
 			string safeTrackNo = (trackNo == null) ? trackNo : trackNo.Replace("'", "''");
 			// insert into ipkgs
 			sql.Execute("SELECT * FROM ipkgs WHERE tracknum='" + safeTrackNo +
@@ -341,12 +341,12 @@ namespace ScanLink
 			}
 			else
 			{
-				db.Add("tracknum", trackNo);
-				db.Add("statuscode",status);
-				db.Add("sorttype",Global.SortKey.SortType);
-				db.Add("sortdate",Global.SortKey.SortDate);
-				db.Add("eventtime",DateTime.Now);
-				sql.ExecuteNonQuery(db.BuildInsert("INSERT INTO ipkgs"));
+				sqlhelper.Add("tracknum", trackNo);
+				sqlhelper.Add("statuscode",status);
+				sqlhelper.Add("sorttype",Global.SortKey.SortType);
+				sqlhelper.Add("sortdate",Global.SortKey.SortDate);
+				sqlhelper.Add("eventtime",DateTime.Now);
+				sql.ExecuteNonQuery(sqlhelper.BuildInsert("INSERT INTO ipkgs"));
 				ret = true;
 			}
 			sql.Close();

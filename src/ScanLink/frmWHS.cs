@@ -301,28 +301,28 @@ namespace ScanLink
             //Update the textbox text
             txtTrackNo.Text = txtTrackNo.Text.Trim().ToUpper();
 
-            bool noerror = Global.UPSCheckSum(txtTrackNo.Text);
+            bool checksumValid = Global.UPSCheckSum(txtTrackNo.Text);
 
-            if (noerror && txtTrackNo.Text.Length <= 18)
+            if (checksumValid && txtTrackNo.Text.Length <= 18)
             {
                 // Entry is locked while the status lookup and the save run.
                 btnAdd.Enabled = false;
                 btnRemove.Enabled = false;
                 txtTrackNo.Enabled = false;
 
-                string errortext = "";
-                string status = Global.GetPkgStatus(txtTrackNo.Text, ref errortext);
+                string reasonCode = "";
+                string pkgStatus = Global.GetPkgStatus(txtTrackNo.Text, ref reasonCode);
 
                 // The count goes up only when a new row is inserted. A duplicate still updates the
                 // status list and the recent scan.
-                if (SavePkg(txtLocation.Text, txtTrackNo.Text, status))
+                if (SavePkg(txtLocation.Text, txtTrackNo.Text, pkgStatus))
                 {
                     lblCount.Text = (Global.atoi(lblCount.Text) + 1).ToString();
                 }
                 //Set pkgs flag since they have been loaded
                 Global.PendingPkgs = true;
 
-                Global.UpdateStatus(lstStatus, txtTrackNo.Text, status, errortext);
+                Global.UpdateStatus(lstStatus, txtTrackNo.Text, pkgStatus, reasonCode);
 
                 // Location "AW1" and number "X12" give "AW1    X12".
                 lastscan = txtLocation.Text + "    " + txtTrackNo.Text;
@@ -405,7 +405,6 @@ namespace ScanLink
         private void txtTrackNo_KeyPress(object sender, KeyPressEventArgs e)
         {
             Global.AlphaNumOnly(e);
-            return;
         }
         #endregion
 
