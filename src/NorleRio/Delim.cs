@@ -32,7 +32,7 @@ namespace NorleRio
 			}
 			catch
 			{
-				ret = false;;
+				ret = false;
 			}
 			return ret;
 		}

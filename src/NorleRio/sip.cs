@@ -41,7 +41,6 @@ namespace NorleRio
 		public SIPControl() 
 		{
 			Font = new Font("Tahoma", 10, FontStyle.Bold);
-			Font = Font;
 			blackPen    = new Pen(Color.Black);
             buttonArray = new ArrayList();
 

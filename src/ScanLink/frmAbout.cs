@@ -264,7 +264,7 @@ namespace ScanLink
 		/// </summary>
 		private bool ValidateAll()
 		{ 
-			bool bActionFlag = false;
+			bool bValid = false;
 
 			if(txtLocation.Text.Trim() == "")
 			{
@@ -280,12 +280,12 @@ namespace ScanLink
 				if(strError.Length > 0)
 				{
 					System.Windows.Forms.MessageBox.Show(strError, "Error");
-					return bActionFlag;
+					return bValid;
 				}
 				else
-					bActionFlag = true;
+					bValid = true;
 			}
-			return bActionFlag;
+			return bValid;
 		}
 
 		protected override void Dispose( bool disposing )

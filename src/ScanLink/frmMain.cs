@@ -72,7 +72,7 @@ namespace ScanLink
             // 
             resources.ApplyResources(this.btnExit, "btnExit");
             this.btnExit.Name = "btnExit";
-            this.btnExit.Click += new System.EventHandler(this.button2_Click);
+            this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
             // 
             // btnEndOfMovement
             // 
@@ -126,7 +126,7 @@ namespace ScanLink
 
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btnExit_Click(object sender, System.EventArgs e)
 		{
 
 			Global.SendUld.ShutDown();
@@ -275,7 +275,7 @@ namespace ScanLink
             }
 
             // Customize for SuperUser.
-            if (MyAppSettings.Default.SuperUser == true)
+            if (MyAppSettings.Default.SuperUser)
             {
                 // Show EndOfMovement button.
                 btnEndOfMovement.Enabled = true;
@@ -353,7 +353,7 @@ namespace ScanLink
                     // The first valid line of each type in a file clears its table, so the file
                     // replaces the old codes instead of adding to them. The flags are reset once
                     // per file.
-                    if (delFlagB == true)
+                    if (delFlagB)
                     {
                         SqlStmt sqlstmt = new SqlStmt();
                         sqlstmt.ExecuteNonQuery("DELETE FROM status");
@@ -363,7 +363,7 @@ namespace ScanLink
                 }
                 if (recType == "E" && wds == (EXCEPTFIELD_CNT + 2))
                 {
-                    if (delFlagE == true)
+                    if (delFlagE)
                     {
                         SqlStmt sqlstmt = new SqlStmt();
                         sqlstmt.ExecuteNonQuery("DELETE FROM exception");

@@ -64,7 +64,7 @@ namespace ScanLink
             //if NOT connected to the webservice, offer to switch to batch mode
             if (!Global.BatchMode)
             {
-                ScanLink.WebReference.GetLoadPlansResponse response = null; ;
+                ScanLink.WebReference.GetLoadPlansResponse response = null;
                 // If the call fails, the form offers batch mode and closes either way. The user
                 // reopens it to go on.
                 if (!Global.WS_GetMovements(ref response))

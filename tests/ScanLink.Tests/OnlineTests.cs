@@ -290,7 +290,7 @@ namespace ScanLink.Tests
             Thread ui = new Thread(delegate ()
             {
                 Form host = new Form();
-                host.Load += delegate { Press(app.Main, "button2_Click"); };
+                host.Load += delegate { Press(app.Main, "btnExit_Click"); };
                 Application.Run(host);
             });
             ui.Start();
