@@ -128,28 +128,28 @@ namespace ScanLink
 
 		private void button1_Click(object sender, System.EventArgs e)
 		{
-			RegistryKey		rk2;
+			RegistryKey		rkNls;
 			Object			oTemp = null;
 
 			// Writes the locale values under HKLM\nls and nls\overrides, reads LCID back to show
 			// it, then asks the kernel to restart the device so the new locale applies.
-			rk2 = Registry.LocalMachine.OpenSubKey("nls", true);
-			oTemp = rk2.GetValue("DefaultLCID");
+			rkNls = Registry.LocalMachine.OpenSubKey("nls", true);
+			oTemp = rkNls.GetValue("DefaultLCID");
 			UInt32 defLCID = Convert.ToUInt32(oTemp);
 			//set the LCID to 3084
-			rk2.SetValue("DefaultLCID", Convert.ToUInt32("00000c0c",16));
-			rk2.SetValue("DefaultACP", Convert.ToUInt32("00000352",16));
-			rk2.Close();
+			rkNls.SetValue("DefaultLCID", Convert.ToUInt32("00000c0c",16));
+			rkNls.SetValue("DefaultACP", Convert.ToUInt32("00000352",16));
+			rkNls.Close();
 
-			rk2 = Registry.LocalMachine.OpenSubKey(@"nls\overrides", true);
-			rk2.SetValue("LCID", Convert.ToUInt32("00000c0c",16));
-			rk2.Close();
+			rkNls = Registry.LocalMachine.OpenSubKey(@"nls\overrides", true);
+			rkNls.SetValue("LCID", Convert.ToUInt32("00000c0c",16));
+			rkNls.Close();
 
-			rk2 = Registry.LocalMachine.OpenSubKey(@"nls\overrides", true);
-			oTemp = rk2.GetValue("LCID");
+			rkNls = Registry.LocalMachine.OpenSubKey(@"nls\overrides", true);
+			oTemp = rkNls.GetValue("LCID");
 			UInt32 lcid = Convert.ToUInt32(oTemp);
 			MessageBox.Show("lcid " + lcid.ToString());
-			rk2.Close();
+			rkNls.Close();
 
 			int IOCTL_HAL_REBOOT = 0x101003C;
 			int nBytes = 0;

@@ -672,10 +672,10 @@ namespace ScanLink
       if (! failed && ! batch)
       {
         FileUtil fileUtil = FileUtil.NewFileUtil("data.txt");
-        System.Collections.IEnumerator tempEnumerator2 = list.GetEnumerator();
-        while (tempEnumerator2.MoveNext())
+        System.Collections.IEnumerator tempEnumerator = list.GetEnumerator();
+        while (tempEnumerator.MoveNext())
         {
-          UldData data = (UldData)tempEnumerator2.Current;
+          UldData data = (UldData)tempEnumerator.Current;
           fileUtil.Delete(data.offset);
         }
         fileUtil.Truncate();
@@ -1035,10 +1035,10 @@ namespace ScanLink
         {
           size                   = 0;
           XmlWhseEvent[] scans   = new XmlWhseEvent[wList.Count];
-          System.Collections.IEnumerator enum5 = wList.GetEnumerator();
-          while (enum5.MoveNext())
+          System.Collections.IEnumerator tempEnumerator = wList.GetEnumerator();
+          while (tempEnumerator.MoveNext())
           {
-            XmlWhseEvent data     = (XmlWhseEvent)enum5.Current;
+            XmlWhseEvent data     = (XmlWhseEvent)tempEnumerator.Current;
             scans[size] = data;
             size ++;
           }
@@ -1171,10 +1171,10 @@ namespace ScanLink
         {
           numScans            = 0;
           XmlScanEvent[] scans  = new XmlScanEvent[wList.Count];
-          System.Collections.IEnumerator enum5 = wList.GetEnumerator();
-          while (enum5.MoveNext())
+          System.Collections.IEnumerator tempEnumerator = wList.GetEnumerator();
+          while (tempEnumerator.MoveNext())
           {
-            XmlScanEvent data     = (XmlScanEvent)enum5.Current;
+            XmlScanEvent data     = (XmlScanEvent)tempEnumerator.Current;
             scans[numScans]  = data;
             numScans ++;
           }
@@ -1304,10 +1304,10 @@ namespace ScanLink
         {
           numScans            = 0;
           XmlXcpEvent[] scans   = new XmlXcpEvent[wList.Count];
-          System.Collections.IEnumerator enum5 = wList.GetEnumerator();
-          while (enum5.MoveNext())
+          System.Collections.IEnumerator tempEnumerator = wList.GetEnumerator();
+          while (tempEnumerator.MoveNext())
           {
-            XmlXcpEvent data  = (XmlXcpEvent)enum5.Current;
+            XmlXcpEvent data  = (XmlXcpEvent)tempEnumerator.Current;
             scans[numScans]     = data;
             numScans ++;
           }
